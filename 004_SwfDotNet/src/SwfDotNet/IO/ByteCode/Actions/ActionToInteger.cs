@@ -1,0 +1,40 @@
+namespace SwfDotNet.IO.ByteCode.Actions
+{
+	/// <summary>
+	/// Summary description for ActionToInteger.
+	/// </summary>
+	public class ActionToInteger : BaseAction
+	{
+		#region Constructors
+		public ActionToInteger() : base(ActionCode.ToInteger)
+		{
+
+		}
+		#endregion
+		#region Properties
+		/// <summary>
+		/// Pops one value and pushes one result, so stack depth is unchanged.
+		/// </summary>
+		public override int PopCount
+		{
+			get
+			{
+				 return 1;
+			}
+		}
+		public override int PushCount
+		{
+			get
+			{
+				 return 1;
+			}
+		}
+		#endregion
+		#region Methods
+		public override string ToString()
+		{
+			return ("int");
+		}
+		#endregion
+	}
+}
