@@ -8,6 +8,7 @@ namespace peltevo.SportPro2
 		#region Static Functions
 		public static void ProcessExpetion(Exception ex) 
 		{
+			WriteToLog(ProcessExpetionStr(ex));
 		}
 
 		/// <summary>
@@ -54,12 +55,26 @@ namespace peltevo.SportPro2
 			return strLog ;
 		}		
 
+		/// <summary>
+		/// Writes to the error output and to spro.log in the user's PelteVo Software folder.
+		/// </summary>
 		public static void WriteToLog(string sText) 
 		{
+			Console.Error.WriteLine(sText);
+			WriteToLogFile(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PelteVo Software"), "spro.log"), sText);
 		}
 
 		public static void WriteToLogFile(string sFile, string sText) 
 		{
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(sFile));
+				File.AppendAllText(sFile, DateTime.Now.ToString("s") + " " + sText + Environment.NewLine);
+			}
+			catch (Exception)
+			{
+				// the log is best effort; the error output already holds the text
+			}
 		}
 
 		public static void ClearLogs() 

@@ -266,7 +266,7 @@ namespace peltevo.SportPro2
 					ImageInfo oImage;
 
 					// if this line id is line type then we need a different thing
-					if (imImages.ItemType == (int)enItemType.LineType )
+					if (imImages.ItemType == (int)enItemType.Label )
 					{
 						oImage = new LineTypeInfo();
 						((LineTypeInfo)oImage).BaseType = enBaseLineType.LabelLine;
