@@ -43,7 +43,7 @@ namespace peltevo.SportPro2
     Wait = 0,
     NoWait = 1,
     LookAHead = 2,
-    Suppress = 3,
+    Move = 3,
   }
 
   /// <summary>
@@ -71,8 +71,8 @@ namespace peltevo.SportPro2
     None = 0,
     Move = 1,
     Hit = 2,
-    MoveWithBall = 3,
-    ReciveBall = 4,
+    Dribble = 3,
+    Receive = 4,
     LabelLine = 5,
   }
 

@@ -170,8 +170,8 @@ namespace peltevo.SportPro2
 			oHeader.FieldId = 0;
 			oHeader.Scale = 1.0F;
 			oHeader.Version = "2.0";
-            oHeader.Rotation = enFieldRotation.Landscape;
-            oHeader.PrintRotation = enFieldRotation.Landscape;
+            oHeader.Rotation = enFieldRotation.Horizontal;
+            oHeader.PrintRotation = enFieldRotation.Horizontal;
             oHeader.PrintScale = 0;
             oHeader.VertPos = 1;
             oHeader.HorizPos = 1;
@@ -660,7 +660,7 @@ namespace peltevo.SportPro2
 								// first Straight line type of the sport, and that type must exist.
 								// This instance is shared with the list, while a stored id gives a
 								// copy.
-								oAssociation.TagLineType = (LineTypeInfo)oLineTypeList.GetByBaseType(enBaseLineType.Straight)[0];
+								oAssociation.TagLineType = (LineTypeInfo)oLineTypeList.GetByBaseType(enBaseLineType.Move)[0];
 							}
 						}
 					}
@@ -692,7 +692,7 @@ namespace peltevo.SportPro2
 					// need to be corrected in release 2.3.4 exepently on pases
 					if (oAssociation.HasSharedPoint() && 
 						!oAssociation.NotRendered  &&
-						oAssociation.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove))
+						oAssociation.TargetItem.IsBaseLineType(enBaseLineType.Receive))
 					{
 						// correct the display
 						oAssociation.TargetItem.Hidden = true;
@@ -1280,7 +1280,7 @@ namespace peltevo.SportPro2
 				case enItemType.Line:
 					// ignore the base items because 
 					// every item must have a base item
-					if (!oItem.IsBaseLineType(enBaseLineType.SweptMove))
+					if (!oItem.IsBaseLineType(enBaseLineType.LabelLine))
 					{
 						#region Primary Item
 						UndoItem oUndo = new UndoItem();
@@ -1312,7 +1312,7 @@ namespace peltevo.SportPro2
 						// A pass that leads into one receiving item also takes the associations
 						// that lead into that receiver, so they come back together on undo. Other
 						// lines take all of their own outgoing associations.
-						if (oItem.IsBaseLineType(enBaseLineType.Pass))
+						if (oItem.IsBaseLineType(enBaseLineType.Hit))
 						{
 							if (listSource.Count == 1)
 							{
@@ -1332,9 +1332,9 @@ namespace peltevo.SportPro2
 						{
 							this.Associations.Remove(oAssoc);
 							// check for receive lines, they will be left over if not
-							if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.ReceiveMove))
+							if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Receive))
 							{
-                                if (oItem.IsBaseLineType(enBaseLineType.Pass)
+                                if (oItem.IsBaseLineType(enBaseLineType.Hit)
                                     && this.Items.Contains(oAssoc.SourceItem))
 								{
 									oUndo.ReceiveItem = oAssoc.SourceItem;
@@ -1426,17 +1426,17 @@ namespace peltevo.SportPro2
 		{
 			float fSize = 0;
 
-            // The field only ever toggles between Landscape and Portrait. The width is passed when
-            // turning to Portrait and the height when turning back, so the mirrored axis uses the
+            // The field only ever toggles between Horizontal and Vertical. The width is passed when
+            // turning to Vertical and the height when turning back, so the mirrored axis uses the
             // extent it came from.
-            if (oHeader.Rotation == enFieldRotation.Landscape)
+            if (oHeader.Rotation == enFieldRotation.Horizontal)
 			{
-                oHeader.Rotation = enFieldRotation.Portrait;
+                oHeader.Rotation = enFieldRotation.Vertical;
 				fSize = sizeField.Width;
 			}
-            else if (oHeader.Rotation == enFieldRotation.Portrait)
+            else if (oHeader.Rotation == enFieldRotation.Vertical)
 			{
-                oHeader.Rotation = enFieldRotation.Landscape;
+                oHeader.Rotation = enFieldRotation.Horizontal;
 				fSize = sizeField.Height;
 			}
 
@@ -1715,8 +1715,8 @@ namespace peltevo.SportPro2
 						case enItemType.Ball:
 							// A ball only writes its owner's name when its target is a Straight or
 							// Curved line.
-							if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Straight) ||
-								oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Curved))
+							if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Move) ||
+								oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Dribble))
 							{
 								// player, write player name
 								FieldData.Item oOwner = (FieldData.Item)this.Items[this.Items.IndexOf(iOwnerId)];
@@ -1728,7 +1728,7 @@ namespace peltevo.SportPro2
 						case enItemType.Line:
 							// source wont be a player becuase of the above check
 							// check if source is return item
-							if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.ReceiveMove))
+							if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Receive))
 							{
 								// only target name if not owner
 								if (oAssoc.SourceItem.OwnerId != iOwnerId)
@@ -1738,8 +1738,8 @@ namespace peltevo.SportPro2
 									sRetVal += oOwner.ToString();
 								}
 							}
-							else if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Straight) ||
-								oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Curved))
+							else if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Move) ||
+								oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Dribble))
 							{
 								// check to make sure the ball source is not owner of
 								// line, because above processing ball with comment
@@ -1765,7 +1765,7 @@ namespace peltevo.SportPro2
 
 						case enItemType.Line:							
 							// check if target is item
-							if (!oAssoc.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove))
+							if (!oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Receive))
 							{
 								// target is owner, processes owners
 								if (oAssoc.TargetItem.OwnerId == iOwnerId)
@@ -1774,7 +1774,7 @@ namespace peltevo.SportPro2
 									sRetVal += " ";
 
 									// check if target is pass
-									if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Pass))
+									if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Hit))
 									{
 										sRetVal += oAssoc.Ball.ToString();
 										sRetVal += " ";
@@ -1799,7 +1799,7 @@ namespace peltevo.SportPro2
 						// stop processing targets
 						bWrite = false;
 					}
-					else if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove))
+					else if (oAssoc.TargetItem.IsBaseLineType(enBaseLineType.Receive))
 					{
 						// item recieve check ownership
 						if (oAssoc.TargetItem.OwnerId != iOwnerId)
@@ -1810,7 +1810,7 @@ namespace peltevo.SportPro2
 					}
 
                     // Check to see if zone based passing - do we need to write something
-                    if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.ReceiveMove) && oAssoc.TargetItem.OwnerId != iOwnerId)
+                    if (oAssoc.SourceItem.IsBaseLineType(enBaseLineType.Receive) && oAssoc.TargetItem.OwnerId != iOwnerId)
                     {
                         bWrite = false;
                     }
@@ -2313,7 +2313,7 @@ namespace peltevo.SportPro2
                 // Turning back to Landscape turns each facing a quarter turn the other way (Right
                 // to Up, Up to Left). Turning to Portrait does the reverse (Right to Down). Doing
                 // both returns the original facing. None is left unchanged.
-                if (iRotation == enFieldRotation.Landscape)
+                if (iRotation == enFieldRotation.Horizontal)
 				{
 					switch (this.Facing)
 					{
@@ -2331,7 +2331,7 @@ namespace peltevo.SportPro2
 							break;
 					}
 				}
-                else if (iRotation == enFieldRotation.Portrait)
+                else if (iRotation == enFieldRotation.Vertical)
 				{
 					switch (this.Facing)
 					{
@@ -2848,7 +2848,7 @@ namespace peltevo.SportPro2
 			/// </summary>
             public override void Rotate(enFieldRotation iRotation, float fSize)
 			{
-                if (iRotation == enFieldRotation.Landscape)
+                if (iRotation == enFieldRotation.Horizontal)
 				{
 					switch (this.Facing)
 					{
@@ -2866,7 +2866,7 @@ namespace peltevo.SportPro2
 							break;
 					}
 				}
-                else if (iRotation == enFieldRotation.Portrait)
+                else if (iRotation == enFieldRotation.Vertical)
 				{
 					switch (this.Facing)
 					{
@@ -3017,7 +3017,7 @@ namespace peltevo.SportPro2
 			/// </summary>
             public override void Rotate(enFieldRotation iRotation, float fSize)
 			{
-                if (iRotation == enFieldRotation.Landscape)
+                if (iRotation == enFieldRotation.Horizontal)
 				{
 					switch (this.Facing)
 					{
@@ -3035,7 +3035,7 @@ namespace peltevo.SportPro2
 							break;
 					}
 				}
-                else if (iRotation == enFieldRotation.Portrait)
+                else if (iRotation == enFieldRotation.Vertical)
 				{
 					switch (this.Facing)
 					{
@@ -3077,12 +3077,12 @@ namespace peltevo.SportPro2
 
                 // In Portrait, the stored width and height are read the other way round before
                 // fitting.
-                if (iRotation == enFieldRotation.Portrait)
+                if (iRotation == enFieldRotation.Vertical)
 				{
 					sizeZone = new SizeF(sizeZone.Height, sizeZone.Width);
 				}
 
-				if (this.ImgInfo.ImageType == enImageType.Shape)
+				if (this.ImgInfo.ImageType == enImageType.Vector)
 				{
 					// get the main image size
 					Size sizeMainShape = ((ImageInfoShape)this.ImgInfo).GetMainSizeCopy();
@@ -3342,7 +3342,7 @@ namespace peltevo.SportPro2
 			/// </summary>
             public override void Rotate(enFieldRotation iRotation, float fSize)
 			{
-                if (iRotation == enFieldRotation.Landscape)
+                if (iRotation == enFieldRotation.Horizontal)
 				{
 					switch (this.Facing)
 					{
@@ -3360,7 +3360,7 @@ namespace peltevo.SportPro2
 							break;
 					}
 				}
-                else if (iRotation == enFieldRotation.Portrait)
+                else if (iRotation == enFieldRotation.Vertical)
 				{
 					switch (this.Facing)
 					{
@@ -4340,7 +4340,7 @@ namespace peltevo.SportPro2
                 // Turning to Landscape mirrors the old X over the field size. Example: size 400
                 // and point (100, 50) give (50, 300). A zone also subtracts its width so that its
                 // top-left corner stays top-left.
-                if (iRotation == enFieldRotation.Landscape)
+                if (iRotation == enFieldRotation.Horizontal)
 				{
 					// just switch x and y
 					fTempX = this.PointY;
@@ -4355,7 +4355,7 @@ namespace peltevo.SportPro2
 						fTempY = fSize - this.PointX - this.PointW;
 					}
 				}
-                else if (iRotation == enFieldRotation.Portrait)
+                else if (iRotation == enFieldRotation.Vertical)
 				{
 					// Turning to Portrait mirrors Y instead. With size 400, (50, 300) becomes
 					// (100, 50), which undoes the Landscape step. A zone subtracts its height.
@@ -5771,13 +5771,13 @@ namespace peltevo.SportPro2
 					if (oSubAssoc.ItemId != oStartAss.ItemId && 
 						oSubAssoc.SourceItem.ItemId != oStartAss.TargetItem.ItemId)
 					{
-						if (!oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove) && 
+						if (!oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.Receive) && 
 							!oSubAssoc.NotRendered)
 						{
 							oRetVal.Add(oSubAssoc);
 						}
-						if (!oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove) ||
-							(oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.ReceiveMove) && 
+						if (!oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.Receive) ||
+							(oSubAssoc.TargetItem.IsBaseLineType(enBaseLineType.Receive) && 
 							oSubAssoc.NotRendered))
 						{
 							oRetVal.AddRange(this.TraceBall(oStartAss, oSubAssoc.SourceItem));
@@ -5956,6 +5956,8 @@ namespace peltevo.SportPro2
 		/// </summary>
 		public class VideoList : ArrayList
 		{
+			private int iCurrentId;
+
 			/// <summary>
 			/// Default Constructor for a VideoList.
 			/// </summary>
@@ -6143,6 +6145,8 @@ namespace peltevo.SportPro2
 		/// </summary>
 		public class LayerList : ArrayList
 		{
+			private int iCurrentId;
+
 			/// <summary>
 			/// Default Constructor for a LayerList.
 			/// </summary>

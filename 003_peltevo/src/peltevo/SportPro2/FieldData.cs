@@ -252,7 +252,7 @@ namespace peltevo.SportPro2 {
                     foreach (FieldData.ItemAssociation oAss in this.alAssoications)
                     {
                         oData.Associations.RemoveAt(oData.Associations.IndexOf(oAss.ItemId));				
-						if (oAss.TargetItem.ItemType == enItemType.AssociationTarget) oAss.TargetItem.OwnerId = 0;
+						if (oAss.TargetItem.ItemType == enItemType.Ball) oAss.TargetItem.OwnerId = 0;
                         else if ((oAss.SourceItem.ItemType == enItemType.Line) && (oLineType!=null) && (oAss.SourceItem.ItemId == this.iConvertedLineId)) 
                         {
                             LineTypeInfo oTemp = ((FieldData.ItemLine)oAss.SourceItem).LineType;
@@ -284,7 +284,7 @@ namespace peltevo.SportPro2 {
                         // curve point is carried onto the copy so the swapped values keep the live
                         // curve point, and the line's curve point is added to the points when it
                         // has one after the update.
-                        if ((oItem.ItemType!=enItemType.AssociationTarget) && (this.alAssoications.Count == 0)) {
+                        if ((oItem.ItemType!=enItemType.Ball) && (this.alAssoications.Count == 0)) {
                             if (oUndoItem.ItemType==enItemType.Line) ((FieldData.ItemLine)oUndoItem).CurvePoint = ((FieldData.ItemLine)oMyOriginalItem).CurvePoint;
                             oMyOriginalItem.Update(oItem);
                             if ((oMyOriginalItem.ItemType==enItemType.Line) && (((FieldData.ItemLine)oMyOriginalItem).CurvePoint!=null))  {
@@ -300,7 +300,7 @@ namespace peltevo.SportPro2 {
                             foreach (FieldData.ItemAssociation oAss in this.alAssoications)
                             {
                                 oData.Associations.RemoveAt(oData.Associations.IndexOf(oAss.ItemId));				
-								if (oAss.TargetItem.ItemType == enItemType.AssociationTarget) oAss.TargetItem.OwnerId = 0;
+								if (oAss.TargetItem.ItemType == enItemType.Ball) oAss.TargetItem.OwnerId = 0;
                             }
                         }
                     }
@@ -323,10 +323,10 @@ namespace peltevo.SportPro2 {
                         oData.Associations.Add(oAss, false);
 						// Redo of a linked add gives the target the source's owner, or the source
 						// itself when the source has no owner (OwnerId 0).
-						if (oAss.TargetItem.ItemType == enItemType.AssociationTarget) {
+						if (oAss.TargetItem.ItemType == enItemType.Ball) {
 							if (oAss.SourceItem.OwnerId != 0) oAss.TargetItem.OwnerId = oAss.SourceItem.OwnerId;
 							else oAss.TargetItem.OwnerId = oAss.SourceItem.ItemId;
-						} else if ((oAss.SourceItem.ItemType == enItemType.Line) && (oLineType!=null) && (((FieldData.ItemLine)oAss.SourceItem).LineType.BaseType == enBaseLineType.Line)) {
+						} else if ((oAss.SourceItem.ItemType == enItemType.Line) && (oLineType!=null) && (((FieldData.ItemLine)oAss.SourceItem).LineType.BaseType == enBaseLineType.Move)) {
 							LineTypeInfo oTemp = ((FieldData.ItemLine)oAss.SourceItem).LineType;
 							((FieldData.ItemLine)oAss.SourceItem).LineType = (LineTypeInfo)oLineType.Copy();
 							oLineType = oTemp;
@@ -351,7 +351,7 @@ namespace peltevo.SportPro2 {
                         FieldData.Item oUndoItem = oMyOriginalItem.Copy();
                         // Mirrors the undo swap; when the update leaves a line without a curve
                         // point, the curve point it had before is removed from the points.
-                        if ((oItem.ItemType!=enItemType.AssociationTarget) && (this.alAssoications.Count == 0)) {
+                        if ((oItem.ItemType!=enItemType.Ball) && (this.alAssoications.Count == 0)) {
                             if (oUndoItem.ItemType==enItemType.Line) ((FieldData.ItemLine)oUndoItem).CurvePoint = ((FieldData.ItemLine)oMyOriginalItem).CurvePoint;
                             oMyOriginalItem.Update(oItem);
                             if ((oMyOriginalItem.ItemType==enItemType.Line)&&(((FieldData.ItemLine)oMyOriginalItem).CurvePoint==null)) oData.Points.RemoveAt(oData.Points.IndexOf(((FieldData.ItemLine)oUndoItem).CurvePoint.PointId));

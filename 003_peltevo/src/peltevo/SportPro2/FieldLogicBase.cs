@@ -542,7 +542,7 @@ namespace peltevo.SportPro2
 			}
 			switch (oItem.LineType.BaseType)
 			{
-				case enBaseLineType.Normal:
+				case enBaseLineType.Move:
 					if (alAssoc.Count == 0)
 					{
 						b = true;
@@ -551,7 +551,7 @@ namespace peltevo.SportPro2
 					((MenuStatus)htMenuList[enFieldItemMenu.ToCurveHit]).Visible = false;
 					((MenuStatus)htMenuList[enFieldItemMenu.ToCurveReceive]).Visible = false;
 					break;
-				case enBaseLineType.Direction:
+				case enBaseLineType.Dribble:
 					if (alAssoc.Count == 0)
 					{
 						b = true;
@@ -645,7 +645,7 @@ namespace peltevo.SportPro2
 							enFieldItemMenu.ToCurve]).Visible = false;
 					}
 					break;
-				case enBaseLineType.Direct:
+				case enBaseLineType.LabelLine:
 					b = true;
 					((MenuStatus)htMenuList[enFieldItemMenu.DeleteLine]).Visible = true;
 					break;
@@ -856,7 +856,7 @@ namespace peltevo.SportPro2
 			if (alItems.Count == 1)
 			{
 				oItemLine = alItems.GetItemByType(enItemType.Line);
-				if (oItemLine.IsBaseLineType(enBaseLineType.Direction))
+				if (oItemLine.IsBaseLineType(enBaseLineType.Dribble))
 				{
 					alBaseLines.Add(enBaseLineType.Hit);
 					bSelected = true;
@@ -923,7 +923,7 @@ namespace peltevo.SportPro2
 					FieldData.ItemAssociation oAssoc = (FieldData.ItemAssociation)
 						alAssoc[0];
 					LineTypeInfo oImgInfo = this.ViewCtrl.ShowLineTypeSelectionForm(
-						pointScreen, enBaseLineType.Normal
+						pointScreen, enBaseLineType.Move
 						);
 
 					if (oImgInfo != null)

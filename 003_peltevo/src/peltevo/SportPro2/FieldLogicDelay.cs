@@ -206,22 +206,22 @@ namespace peltevo.SportPro2
 				}
 				else
 				{
-					oItemStart = il.GetItemByType(enItemType.Star);
+					oItemStart = il.GetItemByType(enItemType.Player);
 					if(oItemStart != null)
 						bResult = true;
 					else
 					{
-						oItemStart = il.GetItemByTypeLine(enBaseLineType.Throw);
+						oItemStart = il.GetItemByTypeLine(enBaseLineType.Move);
 						if(oItemStart != null)
 							bResult = true;
 						else
 						{
-							oItemStart = il.GetItemByTypeLine(enBaseLineType.ArrowLine);
+							oItemStart = il.GetItemByTypeLine(enBaseLineType.Dribble);
 							if(oItemStart != null)
 								bResult = true;
 							else
 							{
-								oItemStart = il.GetItemByTypeLine(enBaseLineType.TackleAttachment);
+								oItemStart = il.GetItemByTypeLine(enBaseLineType.Receive);
 								if(oItemStart != null)
 									bResult = true;
 							}
@@ -264,7 +264,7 @@ namespace peltevo.SportPro2
 				if(il.Count > 0)
 				{
 					// As an end, a Star is preferred over any Line item.
-					oItemEnd = il.GetItemByType(enItemType.Star);
+					oItemEnd = il.GetItemByType(enItemType.Player);
 					if(oItemEnd == null)
 						oItemEnd = il.GetItemByType(enItemType.Line);
 					if(oItemEnd != null)

@@ -457,7 +457,7 @@ namespace peltevo.SportPro2
 					//As default receive mode is set by user, override ie.
 					if (ViewCtrl.SportCtrl.Info.RecevieModeDefault != enReceiveModeDefault.Move)
 					{
-						oLine.ReceiveMode = ViewCtrl.SportCtrl.Info.RecevieModeDefault;
+						oLine.ReceiveMode = (enReceiveMode)ViewCtrl.SportCtrl.Info.RecevieModeDefault;
 					}
 
 					// A start with OwnerId 0 becomes the owner at level 1. Otherwise the owner is
@@ -523,7 +523,7 @@ namespace peltevo.SportPro2
 								// line. Here it takes the end line's owner, while for a player
 								// below it takes the player's id.
 								FieldData.ItemLine oReceieveLine = (FieldData.ItemLine)Data.AddItem(enItemType.Line, (ImageInfo)Info.LineTypes.GetByBaseType(enBaseLineType.Receive)[0], o2ndAssociation.TargetItem.ItemPoint);
-								oReceieveLine.ReceiveMode = ViewCtrl.SportCtrl.Info.RecevieModeDefault;
+								oReceieveLine.ReceiveMode = (enReceiveMode)ViewCtrl.SportCtrl.Info.RecevieModeDefault;
 								oReceieveLine.OwnerId = o2ndAssociation.TargetItem.OwnerId;
 								oReceieveLine.Hidden = true;			//Do not want to see this new receieveline so hide it.
 								oUndo.ReceiveItem = oReceieveLine;
@@ -547,7 +547,7 @@ namespace peltevo.SportPro2
 						{
 							//Get receive line type
 							FieldData.ItemLine oReceieveLine = (FieldData.ItemLine)Data.AddItem(enItemType.Line, (ImageInfo)Info.LineTypes.GetByBaseType(enBaseLineType.Receive)[0], o2ndAssociation.TargetItem.ItemPoint);
-							oReceieveLine.ReceiveMode = ViewCtrl.SportCtrl.Info.RecevieModeDefault;
+							oReceieveLine.ReceiveMode = (enReceiveMode)ViewCtrl.SportCtrl.Info.RecevieModeDefault;
 							oReceieveLine.OwnerId = o2ndAssociation.TargetItem.ItemId;
 							oReceieveLine.Hidden = true;			//Do not want to see this new receieveline so hide it.
 							oUndo.ReceiveItem = oReceieveLine;
@@ -681,7 +681,7 @@ namespace peltevo.SportPro2
 							bDone = true;
 							break;
 						case enItemType.Line:
-							if (!oItem.IsBaseLineType(enBaseLineType.Shot))
+							if (!oItem.IsBaseLineType(enBaseLineType.LabelLine))
 							{
 								bResult = LineEndLine((FieldData.ItemLine)oItem, ref oImageInfo, ref oBall, ref o2ndAssoication);
 							}

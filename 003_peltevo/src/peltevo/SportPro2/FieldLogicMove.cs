@@ -602,19 +602,19 @@ namespace peltevo.SportPro2 {
 			}			
 			
 			switch (oItem.LineType.BaseType) {
-				case enBaseLineType.Dashed:
+				case enBaseLineType.Move:
 					if (alAssociations.Count == 0) {
 						ret = true;
 						Data.DeleteItem(oItem);
 					}
 					break;
-				case enBaseLineType.Dotted:
+				case enBaseLineType.Dribble:
 					if (alAssociations.Count == 0) {
 						ret = true;
 						Data.DeleteItem(oItem);
 					}				
 					break;
-				case enBaseLineType.Arrow:
+				case enBaseLineType.Receive:
 					// An arrow line is deleted only when it is the source of exactly one
 					// association.
 					if (alAssociations.Count == 1) {
@@ -622,7 +622,7 @@ namespace peltevo.SportPro2 {
 						Data.DeleteItem(oItem);
 					}				
 					break;
-				case enBaseLineType.Solid:
+				case enBaseLineType.Hit:
 					if (alAssociations.Count == 0) {
 						ret = true;
 						Data.DeleteItem(oItem);

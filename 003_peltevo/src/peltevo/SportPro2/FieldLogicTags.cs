@@ -188,7 +188,7 @@ namespace peltevo.SportPro2 {
             oItems = this.Data.Items.GetItemsByPoint(this.oSelectedPoint);
 
             if (oItems.Count > 0) {
-                oItem = oItems.GetItemByType(enItemType.Tag);
+                oItem = oItems.GetItemByType(enItemType.Player);
                 if(oItem != null) {
                     ArrayList oAssociations;
                     oAssociations = this.Data.Associations.GetSourceItemsByMode(oItem, enAssoicationMode.Tag);
@@ -228,7 +228,7 @@ namespace peltevo.SportPro2 {
                 oItems = this.Data.Items.GetItemsByPoint(oPoint);
 
                 if (oItems.Count > 0) {
-                    oItem = oItems.GetItemByType(enItemType.Tag);
+                    oItem = oItems.GetItemByType(enItemType.Player);
                     if (oItem != null && (object)oItem != (object)this.oSelectedItemStart) {
                         bResult = true;
                         oPoint.IsSelected = true;
@@ -246,12 +246,12 @@ namespace peltevo.SportPro2 {
                     oUndo.Item = null;
                     oUndo.Point = null;
 
-                    // Info.LineTypes must hold at least one Tag base line type, or the [0] index
+                    // Info.LineTypes must hold at least one Move base line type, or the [0] index
                     // below throws.
                     oAssociation = this.Data.AddAssociation(this.oSelectedItemStart, oItem, null, false, enAssoicationMode.Tag);
 
                     // add default linetype
-                    oAssociation.TagLineType = (LineTypeInfo)this.Info.LineTypes.GetByBaseType(enBaseLineType.Tag)[0];
+                    oAssociation.TagLineType = (LineTypeInfo)this.Info.LineTypes.GetByBaseType(enBaseLineType.Move)[0];
 
                     oUndo.Assoications.Add(oAssociation);
                     this.Data.UndoList.Add(oUndo);

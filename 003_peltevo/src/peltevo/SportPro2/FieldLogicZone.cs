@@ -309,7 +309,7 @@ namespace peltevo.SportPro2 {
             if (sReturn.Length > 0) {
               enFieldItemMenu iReturn = (enFieldItemMenu)Int32.Parse(sReturn);
               // Menu Item was selected
-              if (iReturn != enFieldItemMenu.CancelMenu) {
+              if (iReturn != enFieldItemMenu.None) {
                 ProcessMenuItem (iReturn, ref alItems, ref oPoint, oPointScreen, 0);
               }
             }        

@@ -87,7 +87,7 @@ namespace peltevo.SportPro2
 					oData.Points.Add(oItemNew.ItemPoint, false);
 
 				// grab associations
-				if(oItem.ItemType != enItemType.Symbol)
+				if(oItem.ItemType != enItemType.Ball)
 					CopyAssociations(oItem, oCurrentData);
 			}
 
@@ -100,7 +100,7 @@ namespace peltevo.SportPro2
 		private void CopyAssociations(FieldData.Item oItem, FieldData oCurrentData)
 		{
 			// Each item resolves to its OwnerId, or to its own ItemId when OwnerId is 0; the
-			// association chain is followed recursively, but stops at a tackle attachment whose
+			// association chain is followed recursively, but stops at a receive line whose
 			// target has a different owner, so the copy does not run into another owner's chain.
 			ArrayList alItems = oCurrentData.Associations.GetSourceItemsSelected(oItem);
 			int iId;
@@ -115,12 +115,12 @@ namespace peltevo.SportPro2
 				oData.Associations.Add(oAssocNew);
 
 				if(oAssoc.TargetItem.IsBaseLineType(
-					enBaseLineType.TackleAttachment) &&	oAssoc.TargetItem.OwnerId != iId)
+					enBaseLineType.Receive) &&	oAssoc.TargetItem.OwnerId != iId)
 				{
 					bRecurse = false;
 				}
 				if(oAssoc.SourceItem.IsBaseLineType(
-					enBaseLineType.TackleAttachment) && oAssoc.TargetItem.OwnerId != iId)
+					enBaseLineType.Receive) && oAssoc.TargetItem.OwnerId != iId)
 				{
 					bRecurse = false;
 				}
@@ -180,7 +180,7 @@ namespace peltevo.SportPro2
 			foreach(FieldData.Item oItem in oData.Items)
 			{
 				FieldData.Item oItemNew = (FieldData.Item) hashItemList[oItem.ItemId];
-				if(oItem.ItemType != enItemType.Symbol)
+				if(oItem.ItemType != enItemType.Ball)
 					PasteAssociations(oItem, oItemNew, oCurrentData, iLayerId);
 			}
 
@@ -232,7 +232,7 @@ namespace peltevo.SportPro2
 					oTarget.ItemPoint.IsSelected = true;
 					// carry over curve points
 					if(oAssoc.TargetItem.ItemType == enItemType.Line &&
-						((FieldData.ItemLine) oAssoc.TargetItem).LineMode != enLineCurveMode.Straight)
+						((FieldData.ItemLine) oAssoc.TargetItem).LineMode != enLineMode.Normal)
 					{
 						((FieldData.ItemLine) oTarget).LineMode = ((FieldData.ItemLine)oAssoc.TargetItem).LineMode;
 						((FieldData.ItemLine) oTarget).CurvePoint = ((FieldData.ItemLine)oAssoc.TargetItem).CurvePoint.Copy();
@@ -262,12 +262,12 @@ namespace peltevo.SportPro2
 
 				// The same rule as in CopyAssociations stops recursion into another owner's chain.
 				if(oAssoc.TargetItem.IsBaseLineType(
-					enBaseLineType.TackleAttachment) && oAssoc.TargetItem.OwnerId != iId)
+					enBaseLineType.Receive) && oAssoc.TargetItem.OwnerId != iId)
 				{
 					bRecurse = false;
 				}
 				if(oAssoc.SourceItem.IsBaseLineType(
-					enBaseLineType.TackleAttachment) && oAssoc.TargetItem.OwnerId != iId)
+					enBaseLineType.Receive) && oAssoc.TargetItem.OwnerId != iId)
 				{
 					bRecurse = false;
 				}

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using peltevo.SportPro2.PlanData;
+using static peltevo.SportPro2.PlanData;
 using System.Drawing.Printing;
 
 namespace peltevo.SportPro2

@@ -2168,7 +2168,7 @@ namespace peltevo.SportPro2
         /// </summary>
         private void menuButtonItemHoz_Activate(object sender, System.EventArgs e)
         {
-            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation != enFieldRotation.ROTATION_NONE)
+            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation != enFieldRotation.Horizontal)
             {
                 oFieldInfo.Rotate();
                 ((SportDocDrill)this.Document).Data.Rotate(this.oFieldInfo.FieldSize);
@@ -2185,7 +2185,7 @@ namespace peltevo.SportPro2
         /// </summary>
         private void menuButtonItemVert_Activate(object sender, System.EventArgs e)
         {
-            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation != enFieldRotation.ROTATION_CW)
+            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation != enFieldRotation.Vertical)
             {
                 oFieldInfo.Rotate();
                 ((SportDocDrill)this.Document).Data.Rotate(this.oFieldInfo.FieldSize);
@@ -2490,7 +2490,7 @@ namespace peltevo.SportPro2
                 for (int i = 0; i < data.Associations.Count; i++)
                 {
                     FieldData.ItemAssociation item = (FieldData.ItemAssociation) data.Associations[i];
-                    if (item.AssociationMode == enAssoicationMode.OwnerItem)
+                    if (item.AssociationMode == enAssoicationMode.Normal)
                     {
                         bool bRemove = false;
                         if (item.SourceItem.ItemType == enItemType.Line)
@@ -2511,7 +2511,7 @@ namespace peltevo.SportPro2
                             }
                             bRemove = true;
                         }
-                        else if (item.TargetItem.ItemType == enItemType.Receive)
+                        else if (item.TargetItem.ItemType == enItemType.Ball)
                         {
                             if (bRemove)
                             {
@@ -2575,7 +2575,7 @@ namespace peltevo.SportPro2
                 data.UndoList.Clear();
                 foreach (FieldData.Item item in data.Items)
                 {
-                    ArrayList oAdList = data.Associations.GetSourceItemsByMode (item, enAssoicationMode.MarkerLink);
+                    ArrayList oAdList = data.Associations.GetSourceItemsByMode (item, enAssoicationMode.Tag);
                     foreach (FieldData.ItemAssociation delItem in oAdList)
                     {
                         data.Associations.Remove (delItem);
@@ -2796,7 +2796,7 @@ namespace peltevo.SportPro2
                 FieldData data = ((SportDocDrill)this.Document).Data;
 
                 FieldData.Item oNewItem = null;
-                oNewItem = data.AddItem(enItemType.Image, oImageFile, 10, 10, this.oViewCtrl.CurrentLayer);
+                oNewItem = data.AddItem(enItemType.Zone, oImageFile, 10, 10, this.oViewCtrl.CurrentLayer);
 
                 UndoItemOwner oUndo = new UndoItemOwner();
                 oUndo.Action = enUndoAction.Add;
@@ -2852,7 +2852,7 @@ namespace peltevo.SportPro2
         public void DocOpen()
         {
             oFieldInfo.ScaleField(((SportDocDrill) this.Document).Data.FieldHeader.Scale);
-            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation == enFieldRotation.ROTATION_CW)
+            if (((SportDocDrill)this.Document).Data.FieldHeader.Rotation == enFieldRotation.Vertical)
             {
                 oFieldInfo.Rotate();
                 this.menuButtonItemHoz.Checked = false;

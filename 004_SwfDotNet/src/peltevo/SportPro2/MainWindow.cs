@@ -1276,7 +1276,7 @@ namespace peltevo.SportPro2
                     }
                     else
                     {
-                        bRet = ddContent.Document.Save(SportDoc.enSaveType.Normal);
+                        bRet = ddContent.Document.Save(SportDoc.enSaveType.Save);
                     }
                     if (!bRet)
                     {

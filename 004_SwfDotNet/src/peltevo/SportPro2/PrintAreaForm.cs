@@ -196,11 +196,11 @@ namespace peltevo.SportPro2
             oFieldInfo.ScaleField(1F);
 
             // Adjust Orientation
-            if (oFieldInfo.Rotation != enFieldRotation.Portrait)
+            if (oFieldInfo.Rotation != enFieldRotation.Vertical)
             {
                 oFieldInfo.Rotate();
             }
-            if (oFieldData.FieldHeader.Rotation != enFieldRotation.Portrait)
+            if (oFieldData.FieldHeader.Rotation != enFieldRotation.Vertical)
                 oFieldData.Rotate(oFieldInfo.FieldSize);
 
             oPrintDrill = new PrintDrill();
@@ -341,7 +341,7 @@ namespace peltevo.SportPro2
                 // -1 means no handle was hit. The cursor still shows the move shape, because a
                 // press anywhere starts a move.
                 iHandle = -1;
-                SetZoneCursor(enZoneGrabHandle.Mouse);
+                SetZoneCursor(enZoneGrabHandle.All);
             }
             return (iHandle);
         }
@@ -397,7 +397,7 @@ namespace peltevo.SportPro2
 
                 switch (iSelectedHandle)
                 {
-                    case enZoneGrabHandle.TL:
+                    case enZoneGrabHandle.TopLeft:
                         x1 = e.X;
                         y1 = e.Y;
                         // Each dragged edge stops at the opposite edge, so width and height never
@@ -406,41 +406,41 @@ namespace peltevo.SportPro2
                         if (y1 > y2) y1 = y2;
                         break;
 
-                    case enZoneGrabHandle.TM:
+                    case enZoneGrabHandle.Top:
                         y1 = e.Y;
                         if (y1 > y2) y1 = y2;
                         break;
 
-                    case enZoneGrabHandle.TR:
+                    case enZoneGrabHandle.TopRight:
                         x2 = e.X;
                         y1 = e.Y;
                         if (x1 > x2) x2 = x1;
                         if (y1 > y2) y1 = y2;
                         break;
 
-                    case enZoneGrabHandle.ML:
+                    case enZoneGrabHandle.Left:
                         x1 = e.X;
                         if (x1 > x2) x1 = x2;
                         break;
 
-                    case enZoneGrabHandle.MR:
+                    case enZoneGrabHandle.Right:
                         x2 = e.X;
                         if (x1 > x2) x2 = x1;
                         break;
 
-                    case enZoneGrabHandle.BL:
+                    case enZoneGrabHandle.BottomLeft:
                         x1 = e.X;
                         y2 = e.Y;
                         if (x1 > x2) x1 = x2;
                         if (y1 > y2) y2 = y1;
                         break;
 
-                    case enZoneGrabHandle.BM:
+                    case enZoneGrabHandle.Bottom:
                         y2 = e.Y;
                         if (y1 > y2) y2 = y1;
                         break;
 
-                    case enZoneGrabHandle.BR:
+                    case enZoneGrabHandle.BottomRight:
                         x2 = e.X;
                         y2 = e.Y;
                         if (x1 > x2) x2 = x1;
@@ -508,26 +508,26 @@ namespace peltevo.SportPro2
             enZoneGrabHandle handle = iHandle;
             switch (handle)
             {
-                case enZoneGrabHandle.Mouse:
+                case enZoneGrabHandle.All:
                     pictureBox1.Cursor = Cursors.SizeAll;
                     break;
                 case enZoneGrabHandle.None:
                     pictureBox1.Cursor = Cursors.Default;
                     break;
-                case enZoneGrabHandle.TL:
-                case enZoneGrabHandle.BR:
+                case enZoneGrabHandle.TopLeft:
+                case enZoneGrabHandle.BottomRight:
                     pictureBox1.Cursor = Cursors.SizeNWSE;
                     break;
-                case enZoneGrabHandle.TM:
-                case enZoneGrabHandle.BM:
+                case enZoneGrabHandle.Top:
+                case enZoneGrabHandle.Bottom:
                     pictureBox1.Cursor = Cursors.SizeNS;
                     break;
-                case enZoneGrabHandle.BL:
-                case enZoneGrabHandle.TR:
+                case enZoneGrabHandle.BottomLeft:
+                case enZoneGrabHandle.TopRight:
                     pictureBox1.Cursor = Cursors.SizeNESW;
                     break;
-                case enZoneGrabHandle.ML:
-                case enZoneGrabHandle.MR:
+                case enZoneGrabHandle.Left:
+                case enZoneGrabHandle.Right:
                     pictureBox1.Cursor = Cursors.SizeWE;
                     break;
 

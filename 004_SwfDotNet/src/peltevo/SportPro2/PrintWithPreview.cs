@@ -501,7 +501,7 @@ namespace peltevo.SportPro2
 				oData.Rotate(oFieldInfo.FieldSize);
 				// update the field rectangle so it is correct for the new orientation
 				if (oData.FieldHeader.PrintRotation ==
-					enFieldRotation.Portrait)
+					enFieldRotation.Vertical)
 				{
 					// Selection is held as fractions of the field size. Turning to portrait: new
 					// left = old top, new top = 1 - old right, and width and height swap. For
@@ -557,7 +557,7 @@ namespace peltevo.SportPro2
 			dialogArea.Data = oData.Copy();
 			dialogArea.Info = oFieldInfo.Copy();
 			if (oData.FieldHeader.PrintRotation == 
-				enFieldRotation.Portrait)
+				enFieldRotation.Vertical)
 			{
 				// Portrait print uses SelectionHorizontal and other rotations use
 				// SelectionVertical; the same property is read back below.
@@ -572,7 +572,7 @@ namespace peltevo.SportPro2
 			if (dialogArea.ShowDialog(this) == DialogResult.OK)
 			{
 				if (oData.FieldHeader.PrintRotation == 
-					enFieldRotation.Portrait)
+					enFieldRotation.Vertical)
 				{
 					rectSelection = dialogArea.SelectionHorizontal;
 				}

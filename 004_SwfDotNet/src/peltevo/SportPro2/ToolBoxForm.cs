@@ -534,19 +534,19 @@ namespace peltevo.SportPro2
         {
           case "0":
             oForm.ItemType = enItemType.Player;
-            oForm.ImageType = enImageType.UserImage;
+            oForm.ImageType = enImageType.Image;
             break;
           case "2":
             oForm.ItemType = enItemType.Marker;
-            oForm.ImageType = enImageType.UserImage;
+            oForm.ImageType = enImageType.Image;
             break;
           case "3":
             oForm.ItemType = enItemType.Zone;
-            oForm.ImageType = enImageType.UserImage;
+            oForm.ImageType = enImageType.Image;
             break;
           case "4":
             oForm.ItemType = enItemType.Ball;
-            oForm.ImageType = enImageType.UserImage;
+            oForm.ImageType = enImageType.Image;
             break;
         }
 

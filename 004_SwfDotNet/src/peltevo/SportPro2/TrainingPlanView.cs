@@ -422,7 +422,7 @@ namespace peltevo.SportPro2
                         {
                             fieldData.Scale(1f);
                         }
-                        if (fieldData.FieldHeader.Rotation != enFieldRotation.None)
+                        if (fieldData.FieldHeader.Rotation != enFieldRotation.Horizontal)
                         {
                             fieldData.Rotate(fieldInfo.FieldSize);
                         }
