@@ -107,6 +107,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			TestDrill oDrill = new TestDrill();
 			oDrill.P1.ItemPoint.IsSelected = true;
+			oDrill.Run.ItemPoint.IsSelected = true;
 			FieldSnippet oSnippet = new FieldSnippet();
 			oSnippet.SportCtrl = oDrill.Ctrl;
 			Assert.True(oSnippet.Copy(oDrill.Data));
