@@ -45,6 +45,7 @@ namespace peltevo.SportPro2.Tests
 			((FieldData.ItemLine)Run).LineMode = enLineMode.Curve;
 			((FieldData.ItemLine)Run).CurvePoint = new FieldData.Point(240, 140, 0);
 			((FieldData.ItemLine)Run).CurvePoint.Mode = enPointMode.Curve;
+			((FieldData.ItemLine)Run).CurvePoint.CurrentScale = Data.FieldHeader.Scale;
 			Data.Points.Add(((FieldData.ItemLine)Run).CurvePoint, true);
 			Pass = Data.AddItem(enItemType.Line, LineType(enBaseLineType.Hit), P2.ItemPoint);
 			Pass.OwnerId = P1.ItemId;
@@ -96,7 +97,7 @@ namespace peltevo.SportPro2.Tests
 			return (LineTypeInfo)((LineTypeInfo)Field.LineTypes.GetByBaseType(iBase)[0]).Copy();
 		}
 
-		FieldData.Item Line(FieldData.Item oFrom, enBaseLineType iBase, float fX, float fY, FieldData.ItemBall oBall)
+		public FieldData.Item Line(FieldData.Item oFrom, enBaseLineType iBase, float fX, float fY, FieldData.ItemBall oBall)
 		{
 			FieldData.Item oLine = Data.AddItem(enItemType.Line, LineType(iBase), fX, fY, oFrom.ItemPoint.LayerId);
 			oLine.OwnerId = oFrom.OwnerId == 0 ? oFrom.ItemId : oFrom.OwnerId;
