@@ -862,19 +862,17 @@ namespace peltevo.SportPro2
 						oTable.Rows[iCell][0].SetFont(fontText);
 						oTable.Rows[iCell][0].Write(oDrill.Comments);
 
-						// The RTF export looks up the temp image by the drill's file name plus
-						// ".png", for example "pass.spro.png". This differs from the naming used
-						// by the HTML export.
-						string sTmpFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\PelteVo Software\\spro.tmp\\";
-						FileInfo oFile = new FileInfo(oDrill.File);
-						sTmpFile += oFile.Name + ".png";
+						// The RTF export takes the temp image by the name it is written under, the
+						// same as the HTML export: "<drill SortOrder>_<section SortOrder>.png".
+						string sTmpFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\PelteVo Software\\spro.tmp\\" +
+							oDrill.SortOrder + "_" + oSection.SortOrder + ".png";
 						
 						// Scales the image against the page width. If Width were 1400, then 1400 /
 						// 14 * 0.4 = 40, so a 400 px image gives 10 and PutImage receives 1000.
 						double iPPC = iDocFormat.Width / 14 * 0.4; // Pixel per Column
-						// The image is loaded only to read its width and is not disposed, so the
-						// file stays locked until it is collected.
-						Image oImg = Image.FromFile(sTmpFile);
+						// The image is loaded only to read its width. It is read through a stream,
+						// because under Mono Image.FromFile does not take the backslash path.
+						Image oImg = Image.FromStream(new MemoryStream(System.IO.File.ReadAllBytes(sTmpFile)));
 						double iImgSize = oImg.Width / iPPC;
 
 						oTable.Rows[iCell][2].SetContentAlignment(ContentAlignment.MiddleCenter);
