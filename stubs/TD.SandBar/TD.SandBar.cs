@@ -262,7 +262,15 @@ namespace TD.SandBar
 
 		public event EventHandler Activate;
 
-		public Shortcut Shortcut { get { return shortcut; } set { shortcut = value; } }
+		public Shortcut Shortcut
+		{
+			get { return shortcut; }
+			set
+			{
+				shortcut = value;
+				((ToolStripMenuItem)Physical).ShortcutKeys = SandBarManager.OnMainMenu(Physical) ? (Keys)value : Keys.None;
+			}
+		}
 		public Image Image { get { return Physical.Image; } set { Physical.Image = value; } }
 		public bool Checked { get { return ((ToolStripMenuItem)Physical).Checked; } set { ((ToolStripMenuItem)Physical).Checked = value; } }
 
@@ -512,6 +520,11 @@ namespace TD.SandBar
 	{
 		private Guid guid;
 		private SandBarManager manager;
+
+		public ToolBarContainer()
+		{
+			BackColor = SystemColors.Control;
+		}
 
 		public Guid Guid { get { return guid; } set { guid = value; } }
 
@@ -821,28 +834,23 @@ namespace TD.SandBar
 				Place(physical, item.Physical);
 				item.Rebuild();
 			}
-			SetShortcuts(physical, OnMainMenu(container));
+			SetShortcuts(physical, container is ToolBar ? OnMainMenu(((ToolBar)container).Strip) : OnMainMenu(((ToolbarItemBase)container).Physical));
 		}
 
 		/// <summary>
-		/// Whether the container is shown in a menu bar that has an owner form.
+		/// Whether the item is shown in a menu bar that has an owner form.
 		/// </summary>
-		private static bool OnMainMenu(IItemContainer container)
+		internal static bool OnMainMenu(ToolStripItem item)
 		{
-			ToolStrip strip;
-			if (container is ToolBar)
+			while (item.OwnerItem != null)
 			{
-				strip = ((ToolBar)container).Strip;
+				item = item.OwnerItem;
 			}
-			else
-			{
-				ToolStripItem item = ((ToolbarItemBase)container).Physical;
-				while (item.OwnerItem != null)
-				{
-					item = item.OwnerItem;
-				}
-				strip = item.Owner;
-			}
+			return OnMainMenu(item.Owner);
+		}
+
+		private static bool OnMainMenu(ToolStrip strip)
+		{
 			MenuBar bar = strip == null ? null : strip.Parent as MenuBar;
 			return bar != null && bar.OwnerForm != null;
 		}

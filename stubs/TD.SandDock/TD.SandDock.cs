@@ -561,6 +561,7 @@ namespace TD.SandDock
 			close.FlatStyle = FlatStyle.Flat;
 			close.FlatAppearance.BorderSize = 0;
 			close.Size = new Size(18, 18);
+			close.BackColor = SystemColors.Control;
 			close.TabStop = false;
 			return close;
 		}

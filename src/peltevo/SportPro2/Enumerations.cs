@@ -21,3 +21,28 @@ namespace peltevo.SportPro2
 		Right = 2,
 	}
 }
+
+namespace peltevo.SportPro2
+{
+	/// <summary>
+	/// Which document kind's tool window layout is loaded.
+	/// </summary>
+	public enum enLayoutType
+	{
+		None = 0,
+		Field = 1,
+		Plan = 2,
+	}
+
+	public enum enAppNameType
+	{
+		Full = 0,
+		Short = 1,
+	}
+
+	public enum enExport
+	{
+		AVI = 0,
+		Flash = 1,
+	}
+}

@@ -664,7 +664,7 @@ namespace peltevo.SportPro2 {
             // holds nothing but that section.
             oPrint.PageSize = oPrint.FieldDisplay;
 
-            Metafile oMeta = oPrint.Render();
+            Image oMeta = oPrint.Render();
             oMeta.Save(sPath, imgFormat);
         }
 

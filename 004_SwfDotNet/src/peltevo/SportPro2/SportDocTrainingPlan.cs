@@ -27,6 +27,12 @@ namespace peltevo.SportPro2
       }
     }
 
+    /// <summary>The Main Window of the application which holds the document</summary>
+    public MainWindow MainWindow {
+      get { return (MainWindow)this.oMainWindow; }
+      set { this.oMainWindow = value; }
+    }
+
     public SportDocTrainingPlan()
     {
       oTimer = new Timer();
