@@ -75,7 +75,21 @@ namespace TD.SandBar
 
 		public string Text { get { return text; } set { text = value; physical.Text = value; } }
 		public bool Enabled { get { return enabled; } set { enabled = value; physical.Enabled = value; } }
-		public bool Visible { get { return visible; } set { visible = value; physical.Visible = value; separator.Visible = value; } }
+		public bool Visible
+		{
+			get { return visible; }
+			set
+			{
+				visible = value;
+				physical.Visible = value;
+				separator.Visible = value;
+				// a bar takes the width its shown items need
+				if (ToolBar != null && ToolBar.Parent != null)
+				{
+					ToolBar.Parent.PerformLayout();
+				}
+			}
+		}
 		public bool BeginGroup { get { return beginGroup; } set { beginGroup = value; } }
 		public object Tag { get { return tag; } set { tag = value; } }
 		public string ToolTipText { get { return toolTipText; } set { toolTipText = value; physical.ToolTipText = value; } }
@@ -824,6 +838,7 @@ namespace TD.SandBar
 				}
 			}
 
+			bool on = container is ToolBar ? OnMainMenu(((ToolBar)container).Strip) : OnMainMenu(((ToolbarItemBase)container).Physical);
 			physical.Clear();
 			foreach (ToolbarItemBase item in order)
 			{
@@ -831,10 +846,12 @@ namespace TD.SandBar
 				{
 					Place(physical, item.Separator);
 				}
+				// the tool strip takes up an item's shortcut when the item is added to it
+				SetShortcut(item.Physical, on);
 				Place(physical, item.Physical);
 				item.Rebuild();
 			}
-			SetShortcuts(physical, container is ToolBar ? OnMainMenu(((ToolBar)container).Strip) : OnMainMenu(((ToolbarItemBase)container).Physical));
+			SetShortcuts(physical, on);
 		}
 
 		/// <summary>
@@ -876,12 +893,18 @@ namespace TD.SandBar
 				{
 					continue;
 				}
-				MenuButtonItem button = menuItem.Tag as MenuButtonItem;
-				if (button != null && button.Shortcut != Shortcut.None)
-				{
-					menuItem.ShortcutKeys = on ? (Keys)button.Shortcut : Keys.None;
-				}
+				SetShortcut(menuItem, on);
 				SetShortcuts(menuItem.DropDownItems, on);
+			}
+		}
+
+		private static void SetShortcut(ToolStripItem item, bool on)
+		{
+			ToolStripMenuItem menuItem = item as ToolStripMenuItem;
+			MenuButtonItem button = menuItem == null ? null : menuItem.Tag as MenuButtonItem;
+			if (button != null && button.Shortcut != Shortcut.None)
+			{
+				menuItem.ShortcutKeys = on ? (Keys)button.Shortcut : Keys.None;
 			}
 		}
 	}

@@ -114,6 +114,36 @@ namespace TD.SandDock
 			}
 		}
 
+		/// <summary>
+		/// A window that takes the keyboard gets the arrow keys too, also while one of its own
+		/// controls has the focus; keys typed into a control that takes no tab stop, and has no
+		/// key handling of its own, go to the window.
+		/// </summary>
+		protected override void OnControlAdded(ControlEventArgs e)
+		{
+			base.OnControlAdded(e);
+			e.Control.PreviewKeyDown += delegate(object sender, PreviewKeyDownEventArgs ke) { OnPreviewKeyDown(ke); };
+			if (!e.Control.TabStop && !(e.Control is ScrollBar) && !(e.Control is ToolStrip))
+			{
+				e.Control.KeyDown += delegate(object sender, KeyEventArgs ke) { OnKeyDown(ke); };
+				e.Control.KeyUp += delegate(object sender, KeyEventArgs ke) { OnKeyUp(ke); };
+			}
+		}
+
+		protected override void OnPreviewKeyDown(PreviewKeyDownEventArgs e)
+		{
+			switch (e.KeyCode)
+			{
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Up:
+				case Keys.Down:
+					e.IsInputKey = e.IsInputKey || allowKeyboardFocus;
+					break;
+			}
+			base.OnPreviewKeyDown(e);
+		}
+
 		public DockSituation DockSituation
 		{
 			get { return manager == null ? DockSituation.None : manager.SituationOf(this); }
@@ -288,7 +318,6 @@ namespace TD.SandDock
 				Remove(window);
 				window.everDocked = true;
 				page = new TabPage(window.Text);
-				window.Dock = DockStyle.Fill;
 				page.Controls.Add(window);
 				tabs.TabPages.Add(page);
 				UpdateTab(window);
@@ -303,6 +332,8 @@ namespace TD.SandDock
 				// the document's Load runs before the change of document is raised
 				window.CreateControl();
 			}
+			// as in a docking host, the window takes its place after its Load has run
+			window.Dock = DockStyle.Fill;
 			RaiseIfActiveChanged();
 		}
 

@@ -18,7 +18,8 @@ namespace peltevo.SportPro2.Tests
 			Assert.Equal("Basketball", oInfo.Name);
 			Assert.Equal("spro", oInfo.FieldExtension);
 			Assert.Equal("spl", oInfo.PlanExtension);
-			FieldInfo oField = (FieldInfo)Assert.Single(oInfo.Fields);
+			Assert.Equal(new[] { "Full Court", "Half Court" }, oInfo.Fields.Cast<FieldInfo>().Select(f => f.Name));
+			FieldInfo oField = (FieldInfo)oInfo.Fields[0];
 			Assert.Equal("Out Field", ((ObjectInfo)oField.Objects[0]).Name);
 			Assert.Equal(new Size(1020, 580), oField.FieldSize);
 			for (int iBase = 1; iBase <= 5; iBase++)

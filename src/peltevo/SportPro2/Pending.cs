@@ -9,52 +9,6 @@ using peltevo.Configuration;
 // Classes whose jobs later issues finish: their members only, so the program compiles.
 namespace peltevo.SportPro2
 {
-	public class NewForm : Form
-	{
-		public SportInfo Info { get; set; }
-		public MainWindow MainWnd { get; set; }
-
-		public NewForm()
-		{
-			throw new NotImplementedException("NewForm: issue 8 (drill documents and field editing)");
-		}
-	}
-
-	public class SaveTemplateForm : Form
-	{
-		public SportDocDrill Document { get; set; }
-		public SportController SportCtrl { get; set; }
-
-		public SaveTemplateForm()
-		{
-			throw new NotImplementedException("SaveTemplateForm: issue 8 (drill documents and field editing)");
-		}
-	}
-
-	public class FieldViewControllerWin : FieldViewController
-	{
-		public FieldView View { get; set; }
-
-		public FieldViewControllerWin()
-		{
-			throw new NotImplementedException("FieldViewControllerWin: issue 8 (drill documents and field editing)");
-		}
-
-		public override string ShowFieldItemMenu(Point pointScreen, Hashtable htMenuList) { throw new NotImplementedException("issue 8"); }
-		public override bool ShowPropertyForm(FieldData.Item oItem) { throw new NotImplementedException("issue 8"); }
-		public override LineTypeInfo ShowLineTypeSelectionForm(Point pointScreen, enBaseLineType iType) { throw new NotImplementedException("issue 8"); }
-		public override LineTypeInfo ShowLineTypeSelectionForm(Point pointScreen, ArrayList alTypes, bool bShow) { throw new NotImplementedException("issue 8"); }
-		public override bool ShowZonePropertiesForm(FieldData.Item oItem, enFieldRotation iRotation) { throw new NotImplementedException("issue 8"); }
-		public override bool ShowLabelPropertiesForm(FieldData.Item oItem) { throw new NotImplementedException("issue 8"); }
-		public override void SetZoneCursor(enZoneGrabHandle iHandle) { throw new NotImplementedException("issue 8"); }
-		public override Point GetScrollBarValues() { throw new NotImplementedException("issue 8"); }
-		public override void UpdateViewScrollBar(int iX, int iY) { throw new NotImplementedException("issue 8"); }
-		public override void ScaleField(float fZoom) { throw new NotImplementedException("issue 8"); }
-		public override Point PointToScreen(Point p) { throw new NotImplementedException("issue 8"); }
-		public override void PlayStop() { throw new NotImplementedException("issue 8"); }
-		public override void DocumentDirty() { throw new NotImplementedException("issue 8"); }
-	}
-
 	public class PrintPreviewForm : Form
 	{
 		public string FieldTitle { get; set; }

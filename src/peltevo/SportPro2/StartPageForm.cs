@@ -158,6 +158,7 @@ namespace peltevo.SportPro2
 			this.Size = new System.Drawing.Size(700, 400);
 			this.Text = "Start Page";
 			this.Enter += new System.EventHandler(this.ShowRecentFiles);
+			this.VisibleChanged += new System.EventHandler(this.ShowRecentFiles);
 			this.Load += new System.EventHandler(this.StartPageForm_Load);
 			this.ResumeLayout(false);
 		}

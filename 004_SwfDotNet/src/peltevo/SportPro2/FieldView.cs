@@ -2802,6 +2802,8 @@ namespace peltevo.SportPro2
                 oUndo.Action = enUndoAction.Add;
                 oUndo.Item = oNewItem;
                 data.UndoList.Add (oUndo);
+                this.Document.IsDirty = true;
+                UpdateField();
             }
         }
 

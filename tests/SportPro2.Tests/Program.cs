@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace peltevo.SportPro2.Tests
+{
+	/// <summary>
+	/// The program's main window in a fresh user folder, worked as a user works it: its menus,
+	/// the mouse on a drill's field, and the dialogs and pop-up menus that come up meanwhile.
+	/// </summary>
+	class Program : IDisposable
+	{
+		private static bool bMainRun;
+		private static Exception oFailure;
+		private Timer oAnswers = new Timer();
+		private List<Func<bool>> alAnswers = new List<Func<bool>>();
+		private int iUnasked;
+
+		public TestHome Home { get; private set; }
+		public StartForm Main { get; private set; }
+
+		public Program()
+		{
+			RunMainOnce();
+			Home = new TestHome();
+			Main = new StartForm();
+			Main.Show();
+			// the pictures lie beside the tests, where they lie beside the program
+			foreach (ImageInfo oInfo in Main.SportCtrl.Info.Images)
+			{
+				Main.SportCtrl.LoadImages(oInfo, Sport.Folder);
+			}
+			oAnswers.Interval = 50;
+			oAnswers.Tick += delegate
+			{
+				if (alAnswers.Count > 0 && alAnswers[0]())
+				{
+					alAnswers.RemoveAt(0);
+					iUnasked = 0;
+				}
+				else
+				{
+					RefuseUnasked();
+				}
+			};
+			oAnswers.Start();
+			Pump();
+		}
+
+		/// <summary>
+		/// The program's views load their pictures from the program the process started with, so
+		/// the program's Main is run once, ending as soon as its window is up. A failure inside a
+		/// window's event is kept for Pump to throw, instead of the program's crash dialog.
+		/// </summary>
+		private static void RunMainOnce()
+		{
+			if (bMainRun)
+			{
+				return;
+			}
+			bMainRun = true;
+			using (new TestHome())
+			{
+				EventHandler oEnd = null;
+				oEnd = delegate
+				{
+					Application.Idle -= oEnd;
+					foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
+					{
+						oForm.Close();
+					}
+					Application.ExitThread();
+				};
+				Application.Idle += oEnd;
+				AppDomain.CurrentDomain.ExecuteAssemblyByName(typeof(StartForm).Assembly.GetName());
+			}
+			typeof(Application).GetField("ThreadException", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { oFailure = e.Exception; };
+		}
+
+		public static void Pump()
+		{
+			Application.DoEvents();
+			if (oFailure != null)
+			{
+				Exception oThrown = oFailure;
+				oFailure = null;
+				throw new InvalidOperationException("failed in a window's event", oThrown);
+			}
+		}
+
+		/// <summary>
+		/// Lets the timers a newly opened document starts run out.
+		/// </summary>
+		public void Settle()
+		{
+			DateTime dtEnd = DateTime.Now.AddMilliseconds(300);
+			while (DateTime.Now < dtEnd)
+			{
+				Pump();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		public FieldView View
+		{
+			get { return (FieldView)Main.DockingPanel.ActiveTabbedDocument; }
+		}
+
+		public SportDocDrill Drill
+		{
+			get { return (SportDocDrill)View.Document; }
+		}
+
+		/// <summary>
+		/// Clicks the main menu entry at the path of texts given.
+		/// </summary>
+		public void Menu(params string[] asPath)
+		{
+			ToolStripItemCollection oItems = Main.MainMenuBar.Controls.OfType<ToolStrip>().First().Items;
+			ToolStripMenuItem oItem = null;
+			foreach (string sText in asPath)
+			{
+				oItem = Find(oItems, sText);
+				oItems = oItem.DropDownItems;
+			}
+			oItem.PerformClick();
+			Pump();
+		}
+
+		private static ToolStripMenuItem Find(ToolStripItemCollection oItems, string sText)
+		{
+			ToolStripMenuItem oItem = oItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text.Replace("&", "") == sText && i.Available);
+			if (oItem == null)
+			{
+				throw new InvalidOperationException("no menu entry " + sText + " among " + string.Join(", ", oItems.Cast<ToolStripItem>().Select(i => i.Text)));
+			}
+			return oItem;
+		}
+
+		/// <summary>
+		/// When the next dialog of the type comes up, it is answered with the action given.
+		/// </summary>
+		public void AnswerDialog<T>(Action<T> oAnswer) where T : Form
+		{
+			alAnswers.Add(delegate
+			{
+				T oForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != Main);
+				if (oForm == null)
+				{
+					return false;
+				}
+				oAnswer(oForm);
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// When the next pop-up menu comes up, the entry at the path of texts given is chosen;
+		/// with no path, the menu is left without a choice. The texts shown are kept.
+		/// </summary>
+		public void AnswerMenu(List<string> alShown, params string[] asPath)
+		{
+			alAnswers.Add(delegate
+			{
+				ContextMenuStrip oMenu = OpenMenu();
+				if (oMenu == null)
+				{
+					return false;
+				}
+				if (alShown != null)
+				{
+					alShown.AddRange(oMenu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+				}
+				if (asPath.Length == 0)
+				{
+					oMenu.Close();
+					return true;
+				}
+				ToolStripItemCollection oItems = oMenu.Items;
+				ToolStripMenuItem oItem = null;
+				foreach (string sText in asPath)
+				{
+					oItem = Find(oItems, sText);
+					oItems = oItem.DropDownItems;
+				}
+				oItem.PerformClick();
+				if (oMenu.Visible)
+				{
+					oMenu.Close();
+				}
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// A menu or dialog that the test does not answer is closed after a while, as a failure.
+		/// </summary>
+		private void RefuseUnasked()
+		{
+			ContextMenuStrip oMenu = OpenMenu();
+			Form oDialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Main && f.Visible && f.Modal);
+			if (oMenu == null && oDialog == null)
+			{
+				iUnasked = 0;
+			}
+			else if (++iUnasked > 60)
+			{
+				oFailure = new InvalidOperationException("not answered: " + (oMenu != null ? "menu " + oMenu.Items[0].Text : oDialog.Text));
+				alAnswers.Clear();
+				if (oMenu != null)
+				{
+					oMenu.Close();
+				}
+				else
+				{
+					oDialog.Close();
+				}
+			}
+		}
+
+		private ContextMenuStrip OpenMenu()
+		{
+			IEnumerable<WeakReference> alStrips = (IEnumerable<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			return alStrips.Select(r => r.Target).OfType<ContextMenuStrip>().FirstOrDefault(m => m.Visible && !m.IsDisposed);
+		}
+
+		/// <summary>
+		/// The mouse on the drill's field, at field points.
+		/// </summary>
+		public void Press(PointF pointField, MouseButtons iButton)
+		{
+			Mouse("OnMouseDown", pointField, iButton);
+		}
+
+		public void MoveTo(PointF pointField, MouseButtons iButton)
+		{
+			Mouse("OnMouseMove", pointField, iButton);
+		}
+
+		public void Release(PointF pointField, MouseButtons iButton)
+		{
+			Mouse("OnMouseUp", pointField, iButton);
+		}
+
+		public void Drag(PointF pointFrom, PointF pointTo)
+		{
+			Press(pointFrom, MouseButtons.Left);
+			for (int i = 1; i <= 4; i++)
+			{
+				MoveTo(new PointF(pointFrom.X + (pointTo.X - pointFrom.X) * i / 4, pointFrom.Y + (pointTo.Y - pointFrom.Y) * i / 4), MouseButtons.Left);
+			}
+			Release(pointTo, MouseButtons.Left);
+		}
+
+		public void Click(PointF pointField, MouseButtons iButton)
+		{
+			Press(pointField, iButton);
+			Release(pointField, iButton);
+		}
+
+		private void Mouse(string sEvent, PointF pointField, MouseButtons iButton)
+		{
+			Point pointOffset = View.Render.FieldOffset;
+			MouseEventArgs e = new MouseEventArgs(iButton, 1, (int)Math.Round(pointField.X) + pointOffset.X, (int)Math.Round(pointField.Y) + pointOffset.Y, 0);
+			typeof(Control).GetMethod(sEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View.FieldPictureBox, new object[] { e });
+			Pump();
+		}
+
+		/// <summary>
+		/// Drops the toolbox entry with the title given on the field point.
+		/// </summary>
+		public void Drop(string sTitle, PointF pointField)
+		{
+			ListViewItem oEntry = new ListViewItem(sTitle);
+			oEntry.Tag = Main.SportCtrl.Info.Images.Cast<ImageInfo>().First(i => i.Title == sTitle);
+			Point pointScreen = View.FieldPictureBox.PointToScreen(new Point((int)pointField.X + View.Render.FieldOffset.X, (int)pointField.Y + View.Render.FieldOffset.Y));
+			DragEventArgs e = new DragEventArgs(new DataObject(oEntry), 0, pointScreen.X, pointScreen.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+			typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View.FieldPictureBox, new object[] { e });
+			Pump();
+		}
+
+		public FieldData.Item ItemAt(PointF pointField, enItemType iType)
+		{
+			return Drill.Data.Items.Cast<FieldData.Item>().Last(i => i.ItemType == iType && Math.Abs(i.ItemPoint.PointX - pointField.X) < 2 && Math.Abs(i.ItemPoint.PointY - pointField.Y) < 2);
+		}
+
+		public void Dispose()
+		{
+			oAnswers.Stop();
+			for (ContextMenuStrip oMenu = OpenMenu(); oMenu != null; oMenu = OpenMenu())
+			{
+				oMenu.Close();
+			}
+			foreach (DockDocument oDoc in Main.DockingPanel.GetDockControls().OfType<DockDocument>().Where(d => d.Document != null))
+			{
+				oDoc.Document.IsDirty = false;
+			}
+			Main.Close();
+			Pump();
+			Home.Dispose();
+		}
+	}
+}
