@@ -255,7 +255,8 @@ namespace TD.SandBar
 						RaiseBeforePopup();
 						SandBarManager.Layout(this, contextStrip.Items);
 					};
-					contextStrip.Closed += delegate { Rebuild(); };
+					// after the click on the chosen item has been handled
+					contextStrip.Closed += delegate { contextStrip.BeginInvoke((MethodInvoker)Rebuild); };
 				}
 				return contextStrip;
 			}

@@ -9,23 +9,12 @@ namespace peltevo.SportPro2.Tests
 {
 	public class DrillEditingTests
 	{
-		private static void NewDrill(Program oProgram, int iChoice)
-		{
-			oProgram.AnswerDialog<NewForm>(f =>
-			{
-				f.Controls.OfType<ListBox>().First().SelectedIndex = iChoice;
-				f.AcceptButton.PerformClick();
-			});
-			oProgram.Menu("File", "New");
-			oProgram.Settle();
-		}
-
 		[Fact]
 		public void NewDrillOnTheSecondFieldIsSavedAndReopensOnItsField()
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 1);
+				oProgram.NewDrill(1);
 				Assert.Equal("Untitled*", oProgram.View.Text);
 				Assert.Equal(new Size(560, 580), oProgram.View.Field.FieldSize);
 				oProgram.Drop("Offence 1", new PointF(200, 200));
@@ -59,7 +48,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				PointF pointP1 = new PointF(200, 200), pointP2 = new PointF(500, 300), pointRun = new PointF(300, 450);
 				oProgram.Drop("Offence 1", pointP1);
 				oProgram.Drop("Offence 2", pointP2);
@@ -107,7 +96,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				PointF pointP1 = new PointF(200, 200), pointP2 = new PointF(500, 300), pointD1 = new PointF(260, 330), pointRun = new PointF(300, 450);
 				oProgram.Drop("Offence 1", pointP1);
 				oProgram.Drop("Offence 2", pointP2);
@@ -139,7 +128,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				PointF pointP1 = new PointF(200, 200), pointP2 = new PointF(500, 300), pointP3 = new PointF(700, 450), pointZone = new PointF(700, 100);
 				oProgram.Drop("Offence 1", pointP1);
 				oProgram.Drop("Offence 2", pointP2);
@@ -198,7 +187,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				PointF pointP1 = new PointF(200, 200), pointMoved = new PointF(300, 260);
 				oProgram.Drop("Offence 1", pointP1);
 				FieldData.Item oP1 = oProgram.ItemAt(pointP1, enItemType.Player);
@@ -212,7 +201,7 @@ namespace peltevo.SportPro2.Tests
 				oProgram.Click(pointMoved, MouseButtons.Left);
 				oProgram.Menu("Edit", "Copy");
 				FieldView oFirst = oProgram.View;
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				Assert.NotSame(oFirst, oProgram.View);
 				oProgram.Menu("Edit", "Paste");
 				Assert.Equal(new[] { "Offence 1" }, oProgram.Drill.Data.Items.Cast<FieldData.Item>().Select(i => i.Name));
@@ -225,7 +214,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 0);
+				oProgram.NewDrill(0);
 				oProgram.Drop("Offence 1", new PointF(200, 200));
 				FieldView oView = oProgram.View;
 				oProgram.AnswerDialog<Form>(f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Cancel").PerformClick());
@@ -243,7 +232,7 @@ namespace peltevo.SportPro2.Tests
 		{
 			using (Program oProgram = new Program())
 			{
-				NewDrill(oProgram, 1);
+				oProgram.NewDrill(1);
 				oProgram.Drop("Offence 1", new PointF(200, 200));
 				oProgram.AnswerDialog<SaveTemplateForm>(f =>
 				{

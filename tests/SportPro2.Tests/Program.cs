@@ -93,6 +93,99 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		/// <summary>
+		/// File > New, choosing the entry given: a field, the plan, or a template.
+		/// </summary>
+		public void NewDrill(int iChoice)
+		{
+			AnswerDialog<NewForm>(f =>
+			{
+				f.Controls.OfType<ListBox>().First().SelectedIndex = iChoice;
+				f.AcceptButton.PerformClick();
+			});
+			Menu("File", "New");
+			Settle();
+		}
+
+		/// <summary>
+		/// Pumps until the condition holds, for at most the seconds given.
+		/// </summary>
+		public static bool Until(Func<bool> oDone, int iSeconds)
+		{
+			DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
+			while (!oDone())
+			{
+				if (DateTime.Now > dtEnd)
+				{
+					return false;
+				}
+				Pump();
+				System.Threading.Thread.Sleep(10);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// The main menu entry at the path of texts given.
+		/// </summary>
+		public ToolStripMenuItem MenuEntry(params string[] asPath)
+		{
+			ToolStripItemCollection oItems = Main.MainMenuBar.Controls.OfType<ToolStrip>().First().Items;
+			ToolStripMenuItem oItem = null;
+			foreach (string sText in asPath)
+			{
+				oItem = Find(oItems, sText);
+				oItems = oItem.DropDownItems;
+			}
+			return oItem;
+		}
+
+		/// <summary>
+		/// Clicks the toolbar button with the tip given, in the window given.
+		/// </summary>
+		public static bool Press(Control oWindow, string sToolTip)
+		{
+			foreach (Control oChild in oWindow.Controls)
+			{
+				ToolStrip oStrip = oChild as ToolStrip;
+				ToolStripItem oButton = oStrip == null ? null : oStrip.Items.Cast<ToolStripItem>().FirstOrDefault(i => i.ToolTipText == sToolTip);
+				if (oButton != null)
+				{
+					oButton.PerformClick();
+					Pump();
+					return true;
+				}
+				if (Press(oChild, sToolTip))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The control as it paints itself now.
+		/// </summary>
+		public static Bitmap Snapshot(Control oControl)
+		{
+			Bitmap oBmp = new Bitmap(oControl.ClientSize.Width, oControl.ClientSize.Height);
+			using (Graphics g = Graphics.FromImage(oBmp))
+			{
+				typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oControl, new object[] { new PaintEventArgs(g, new Rectangle(Point.Empty, oBmp.Size)) });
+			}
+			return oBmp;
+		}
+
+		/// <summary>
+		/// The drill's field as drawn now, in field points.
+		/// </summary>
+		public Bitmap Field()
+		{
+			Bitmap oBmp = Snapshot(View.FieldPictureBox);
+			Point pointOffset = View.Render.FieldOffset;
+			return oBmp.Clone(new Rectangle(pointOffset.X, pointOffset.Y, oBmp.Width - pointOffset.X, oBmp.Height - pointOffset.Y), oBmp.PixelFormat);
+		}
+
+		/// <summary>
 		/// Lets the timers a newly opened document starts run out.
 		/// </summary>
 		public void Settle()
@@ -120,14 +213,7 @@ namespace peltevo.SportPro2.Tests
 		/// </summary>
 		public void Menu(params string[] asPath)
 		{
-			ToolStripItemCollection oItems = Main.MainMenuBar.Controls.OfType<ToolStrip>().First().Items;
-			ToolStripMenuItem oItem = null;
-			foreach (string sText in asPath)
-			{
-				oItem = Find(oItems, sText);
-				oItems = oItem.DropDownItems;
-			}
-			oItem.PerformClick();
+			MenuEntry(asPath).PerformClick();
 			Pump();
 		}
 

@@ -300,7 +300,7 @@ namespace peltevo.SportPro2
 		{
 			oRenderObj.ShowFixed = true;
 			oRenderObj.ShowOwners = false;
-			oRenderObj.Render(g, oOffset, oPlay);
+			oRenderObj.Render(g, oOffset, Data);
 			if (bShowOwners)
 			{
 				oRenderObj.ShowFixed = false;

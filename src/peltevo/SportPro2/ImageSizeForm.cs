@@ -18,12 +18,13 @@ namespace peltevo.SportPro2
 		private Button buttonCancel;
 
 		/// <summary>
-		/// Icon scale, 1 being 100%.
+		/// The image scale the icons are drawn at: the images are divided by it, so 0.5 shows
+		/// them at 200% and 2 at 50%.
 		/// </summary>
 		public float ImageSize
 		{
-			get { return (float)numericSize.Value / 100f; }
-			set { numericSize.Value = Math.Max(numericSize.Minimum, Math.Min(numericSize.Maximum, (decimal)Math.Round(value * 100))); }
+			get { return 100f / (float)numericSize.Value; }
+			set { numericSize.Value = Math.Max(numericSize.Minimum, Math.Min(numericSize.Maximum, (decimal)Math.Round(100 / value))); }
 		}
 
 		public float LineWidth
@@ -62,7 +63,7 @@ namespace peltevo.SportPro2
 			this.numericSize.Increment = new decimal(new int[] { 10, 0, 0, 0 });
 			this.numericSize.Location = new System.Drawing.Point(128, 14);
 			this.numericSize.Maximum = new decimal(new int[] { 200, 0, 0, 0 });
-			this.numericSize.Minimum = new decimal(new int[] { 50, 0, 0, 0 });
+			this.numericSize.Minimum = new decimal(new int[] { 25, 0, 0, 0 });
 			this.numericSize.Name = "numericSize";
 			this.numericSize.Size = new System.Drawing.Size(80, 20);
 			this.numericSize.TabIndex = 0;

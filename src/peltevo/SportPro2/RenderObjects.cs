@@ -82,7 +82,7 @@ namespace peltevo.SportPro2
 					alItems.Add(oItem);
 				}
 			}
-			alItems.Sort(new FieldData.ItemRenderComparer());
+			alItems.Sort(new LayerOrder(oData));
 
 			// a player on the same point as the ball he owns is drawn holding it
 			Hashtable htHolders = new Hashtable();
@@ -234,6 +234,28 @@ namespace peltevo.SportPro2
 		private static float Distance(PointF a, PointF b)
 		{
 			return (float)Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
+		}
+
+		/// <summary>
+		/// The layers lower in the layer list are drawn first, so a layer's items lie over those
+		/// of the layers below it; within a layer the items' z-order counts.
+		/// </summary>
+		private class LayerOrder : IComparer
+		{
+			private FieldData oData;
+			private IComparer oZOrder = new FieldData.ItemRenderComparer();
+
+			public LayerOrder(FieldData oData)
+			{
+				this.oData = oData;
+			}
+
+			public int Compare(object x, object y)
+			{
+				int iLayerX = oData.Layers.IndexOf(((FieldData.Item)x).ItemPoint.LayerId);
+				int iLayerY = oData.Layers.IndexOf(((FieldData.Item)y).ItemPoint.LayerId);
+				return iLayerX != iLayerY ? iLayerY.CompareTo(iLayerX) : oZOrder.Compare(x, y);
+			}
 		}
 
 		private void DrawAssociation(Graphics g, Point pointOffset, FieldData oData, FieldData.ItemAssociation oAssoc, float fScale)
