@@ -588,8 +588,12 @@ namespace TD.SandDock
 		internal static Button CloseButton()
 		{
 			Button close = new Button();
-			close.Text = "x";
 			close.FlatStyle = FlatStyle.Flat;
+			close.Paint += delegate(object sender, PaintEventArgs e)
+			{
+				e.Graphics.DrawLine(SystemPens.ControlText, 5, 5, 12, 12);
+				e.Graphics.DrawLine(SystemPens.ControlText, 12, 5, 5, 12);
+			};
 			close.FlatAppearance.BorderSize = 0;
 			close.Size = new Size(18, 18);
 			close.BackColor = SystemColors.Control;
@@ -646,7 +650,6 @@ namespace TD.SandDock
 				caption.TextAlign = ContentAlignment.MiddleLeft;
 				Button close = CloseButton();
 				close.Dock = DockStyle.Right;
-				close.ForeColor = SystemColors.ActiveCaptionText;
 				close.Click += delegate
 				{
 					if (tabs.SelectedTab != null)
