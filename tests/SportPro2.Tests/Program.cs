@@ -245,6 +245,31 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		/// <summary>
+		/// When the next file dialog comes up, the path given is typed in and confirmed.
+		/// </summary>
+		public void AnswerFileDialog(string sPath)
+		{
+			AnswerDialog<Form>(f =>
+			{
+				ComboBox oName = All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+				oName.Text = sPath;
+				All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+			});
+		}
+
+		private static IEnumerable<Control> All(Control oParent)
+		{
+			foreach (Control oChild in oParent.Controls)
+			{
+				yield return oChild;
+				foreach (Control oInner in All(oChild))
+				{
+					yield return oInner;
+				}
+			}
+		}
+
+		/// <summary>
 		/// When the next pop-up menu comes up, the entry at the path of texts given is chosen;
 		/// with no path, the menu is left without a choice. The texts shown are kept.
 		/// </summary>

@@ -9,26 +9,6 @@ using peltevo.Configuration;
 // Classes whose jobs later issues finish: their members only, so the program compiles.
 namespace peltevo.SportPro2
 {
-	public class PrintPreviewForm : Form
-	{
-		public string FieldTitle { get; set; }
-		public ApplicationSettings AppSettings { get; set; }
-		public PrintDocument Document { get; set; }
-		public FieldData Data { get; set; }
-		public FieldInfo Info { get; set; }
-		public Color SelectColour { get; set; }
-		public string FontFace { get; set; }
-		public int FontSize { get; set; }
-
-		public PrintPreviewForm()
-		{
-			throw new NotImplementedException("PrintPreviewForm: issue 10 (printing and drill exports)");
-		}
-
-		public ArrayList Print() { throw new NotImplementedException("issue 10"); }
-		public void Export(string sPath) { throw new NotImplementedException("issue 10"); }
-	}
-
 	public class ExportProgressForm : Form
 	{
 		public enExport ExportType { get; set; }

@@ -325,9 +325,9 @@ namespace peltevo.SportPro2 {
         /// Function to draw the given page to print
         /// </summary>
         public override void Document_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e) {
-            // Get the Page Data as a MetaFile and Print it
-            // ============================================
-            Metafile oMetafile = new Metafile((Stream)this.alPrintImages[this.iPrintImageIndex]);
+            // Get the Page Data as a picture and Print it
+            // ===========================================
+            Image oMetafile = Image.FromStream((Stream)this.alPrintImages[this.iPrintImageIndex]);
             e.Graphics.DrawImage(oMetafile, e.PageBounds);
             // Needs at least one stream in alPrintImages. HasMorePages stays true until every
             // stream has been drawn, one per page, each stretched to the full page bounds.
@@ -665,7 +665,9 @@ namespace peltevo.SportPro2 {
             oPrint.PageSize = oPrint.FieldDisplay;
 
             Image oMeta = oPrint.Render();
-            oMeta.Save(sPath, imgFormat);
+            using (FileStream oFile = File.Create(sPath)) {
+                oMeta.Save(oFile, imgFormat);
+            }
         }
 
         /// <summary>
