@@ -257,6 +257,22 @@ namespace peltevo.SportPro2.Tests
 			});
 		}
 
+		/// <summary>
+		/// The control of the name given, anywhere in the window.
+		/// </summary>
+		public static T Named<T>(Control oWindow, string sName) where T : Control
+		{
+			return All(oWindow).OfType<T>().Single(c => c.Name == sName);
+		}
+
+		/// <summary>
+		/// The button with the text given, anywhere in the window.
+		/// </summary>
+		public static Button ButtonOf(Control oWindow, string sText)
+		{
+			return All(oWindow).OfType<Button>().Single(b => b.Text.Replace("&", "") == sText);
+		}
+
 		private static IEnumerable<Control> All(Control oParent)
 		{
 			foreach (Control oChild in oParent.Controls)

@@ -9,24 +9,6 @@ using peltevo.Configuration;
 // Classes whose jobs later issues finish: their members only, so the program compiles.
 namespace peltevo.SportPro2
 {
-	public class ExportProgressForm : Form
-	{
-		public enExport ExportType { get; set; }
-		public string Filename { get; set; }
-		public int Speed { get; set; }
-		public FieldData Data { get; set; }
-		public FieldInfo Info { get; set; }
-		public PrintDrill PrintDrill { get { return null; } }
-		public bool Compression { get; set; }
-		public Color SelectColour { get; set; }
-		public bool HTML { get; set; }
-
-		public ExportProgressForm(ApplicationSettings oSettings)
-		{
-			throw new NotImplementedException("ExportProgressForm: issue 11 (animation export)");
-		}
-	}
-
 	public class PlanEditForm : Form
 	{
 		public PlanData Data { get; set; }

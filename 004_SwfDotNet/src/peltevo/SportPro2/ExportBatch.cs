@@ -408,7 +408,10 @@ namespace peltevo.SportPro2
 			if (System.IO.File.Exists(sPath))
 				System.IO.File.Delete(sPath);
 
-			oPrint.Render().Save(sPath, imgFormat);
+			using (FileStream oFile = File.Create(sPath))
+			{
+				oPrint.Render().Save(oFile, imgFormat);
+			}
 		}
 
 		/// <summary>
@@ -453,7 +456,10 @@ namespace peltevo.SportPro2
 			oPrint.FieldPos = new Point(0,0);
 			oPrint.PageSize = oPrint.FieldDisplay;
 
-			CreateIcon(iMax, iMax, oPrint.Render()).Save(sThumb, imgFormat);
+			using (FileStream oFile = File.Create(sThumb))
+			{
+				CreateIcon(iMax, iMax, oPrint.Render()).Save(oFile, imgFormat);
+			}
 		}
 
 		/// <summary>

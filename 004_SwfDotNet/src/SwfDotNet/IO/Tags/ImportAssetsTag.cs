@@ -34,10 +34,10 @@ namespace SwfDotNet.IO.Tags {
 	//
 	public class ImportAssetsTag : BaseTag {
 		/// <summary>
-		/// Tag code 56 is set here, and the other constructor chains to this one so both share it.
+		/// Tag code 57 is set here, and the other constructor chains to this one so both share it.
 		/// </summary>
 		public ImportAssetsTag() {
-			_tagCode = 56;
+			_tagCode = 57;
 			exportedCharacters = new AssertCollection();
 		}
 		public ImportAssetsTag(string url, Assert[] exportedCharacters) :this() {
@@ -109,9 +109,9 @@ namespace SwfDotNet.IO.Tags {
 			MemoryStream stream = new MemoryStream();
 			
 			BufferedBinaryWriter writer =  new BufferedBinaryWriter(stream);
-			// Two bytes for the UI16 count plus one per URL character. A 10-character URL with no
-			// assets gives 12.
-			int size = 2 + url.Length;
+			// Two bytes for the UI16 count plus the URL's UTF-8 bytes and its terminating zero. A
+			// 10-character ASCII URL with no assets gives 13.
+			int size = 2 + System.Text.Encoding.UTF8.GetByteCount(url) + 1;
 
 			if(exportedCharacters != null) {
 				size += Assert.GetSizeOf(exportedCharacters);

@@ -50,7 +50,12 @@ namespace SwfDotNet.IO.Tags.Types
 			if(bitmapPixelData != null) {
 				System.Collections.IEnumerator Enum1 = bitmapPixelData.GetEnumerator();
 				while (Enum1.MoveNext()) {
-					((RGBA)Enum1.Current).WriteTo(writer);
+					// ALPHABITMAPDATA pixels are alpha first, the colour multiplied by the alpha
+					RGBA pixel = (RGBA)Enum1.Current;
+					writer.Write(pixel.Alpha);
+					writer.Write((byte)(pixel.Red * pixel.Alpha / 255));
+					writer.Write((byte)(pixel.Green * pixel.Alpha / 255));
+					writer.Write((byte)(pixel.Blue * pixel.Alpha / 255));
 				}
 			}
 		}
