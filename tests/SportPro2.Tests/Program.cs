@@ -16,7 +16,7 @@ namespace peltevo.SportPro2.Tests
 		private static bool bMainRun;
 		private static Exception oFailure;
 		private Timer oAnswers = new Timer();
-		private List<Func<bool>> alAnswers = new List<Func<bool>>();
+		private List<Func<Action>> alAnswers = new List<Func<Action>>();
 		private int iUnasked;
 
 		public TestHome Home { get; private set; }
@@ -36,10 +36,14 @@ namespace peltevo.SportPro2.Tests
 			oAnswers.Interval = 50;
 			oAnswers.Tick += delegate
 			{
-				if (alAnswers.Count > 0 && alAnswers[0]())
+				// an answer acts outside the tick, as the timer does not tick again while a dialog
+				// it brings up is open
+				Action oAnswer = alAnswers.Count > 0 ? alAnswers[0]() : null;
+				if (oAnswer != null)
 				{
 					alAnswers.RemoveAt(0);
 					iUnasked = 0;
+					Main.BeginInvoke(oAnswer);
 				}
 				else
 				{
@@ -234,13 +238,12 @@ namespace peltevo.SportPro2.Tests
 		{
 			alAnswers.Add(delegate
 			{
-				T oForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != Main);
+				T oForm = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && f != Main);
 				if (oForm == null)
 				{
-					return false;
+					return null;
 				}
-				oAnswer(oForm);
-				return true;
+				return delegate { oAnswer(oForm); };
 			});
 		}
 
@@ -296,30 +299,32 @@ namespace peltevo.SportPro2.Tests
 				ContextMenuStrip oMenu = OpenMenu();
 				if (oMenu == null)
 				{
-					return false;
+					return null;
 				}
-				if (alShown != null)
+				return delegate
 				{
-					alShown.AddRange(oMenu.Items.Cast<ToolStripItem>().Select(i => i.Text));
-				}
-				if (asPath.Length == 0)
-				{
-					oMenu.Close();
-					return true;
-				}
-				ToolStripItemCollection oItems = oMenu.Items;
-				ToolStripMenuItem oItem = null;
-				foreach (string sText in asPath)
-				{
-					oItem = Find(oItems, sText);
-					oItems = oItem.DropDownItems;
-				}
-				oItem.PerformClick();
-				if (oMenu.Visible)
-				{
-					oMenu.Close();
-				}
-				return true;
+					if (alShown != null)
+					{
+						alShown.AddRange(oMenu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+					}
+					if (asPath.Length == 0)
+					{
+						oMenu.Close();
+						return;
+					}
+					ToolStripItemCollection oItems = oMenu.Items;
+					ToolStripMenuItem oItem = null;
+					foreach (string sText in asPath)
+					{
+						oItem = Find(oItems, sText);
+						oItems = oItem.DropDownItems;
+					}
+					oItem.PerformClick();
+					if (oMenu.Visible)
+					{
+						oMenu.Close();
+					}
+				};
 			});
 		}
 
@@ -329,7 +334,7 @@ namespace peltevo.SportPro2.Tests
 		private void RefuseUnasked()
 		{
 			ContextMenuStrip oMenu = OpenMenu();
-			Form oDialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Main && f.Visible && f.Modal);
+			Form oDialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && f.Visible && f.Modal);
 			if (oMenu == null && oDialog == null)
 			{
 				iUnasked = 0;

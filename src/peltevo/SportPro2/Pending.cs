@@ -9,38 +9,6 @@ using peltevo.Configuration;
 // Classes whose jobs later issues finish: their members only, so the program compiles.
 namespace peltevo.SportPro2
 {
-	public class PlanEditForm : Form
-	{
-		public PlanData Data { get; set; }
-
-		public PlanEditForm()
-		{
-			throw new NotImplementedException("PlanEditForm: issue 12 (training plans)");
-		}
-	}
-
-	public class SectionEditForm : Form
-	{
-		public PlanData.Section Section { get; set; }
-
-		public SectionEditForm()
-		{
-			throw new NotImplementedException("SectionEditForm: issue 12 (training plans)");
-		}
-	}
-
-	public class ReportViewerHelper
-	{
-		public ReportViewerHelper(string sReport)
-		{
-			throw new NotImplementedException("ReportViewerHelper: issue 12 (training plans)");
-		}
-
-		public void SetPageSize(PageSettings oSettings) { throw new NotImplementedException("issue 12"); }
-		public void SetAllFieldWidth(bool bAll) { throw new NotImplementedException("issue 12"); }
-		public TextReader GetReport() { throw new NotImplementedException("issue 12"); }
-	}
-
 	public class ToolboxImageForm : Form
 	{
 		public SportController SportCtrl { get; set; }

@@ -789,9 +789,8 @@ namespace peltevo.SportPro2
 						oDrill.SortOrder + "_" + oSection.SortOrder + ".png";
 					string sNewFile = oFile.DirectoryName + "\\images\\" +
 						oDrill.SortOrder + "_" + oSection.SortOrder + ".png";
-					// File.Copy without overwrite throws if the target exists, so exporting into a
-					// folder that already holds these images fails at this point.
-					System.IO.File.Copy(sTmpFile, sNewFile);
+					// An image left by an earlier export into the same folder is overwritten.
+					System.IO.File.Copy(sTmpFile, sNewFile, true);
 
 					// Relative links keep the page and the images folder movable together.
 					sBuffer += "<a href='images/" + oDrill.SortOrder + "_" + oSection.SortOrder + ".png'>";

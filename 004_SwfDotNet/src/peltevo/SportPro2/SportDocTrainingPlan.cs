@@ -128,6 +128,7 @@ namespace peltevo.SportPro2
           if (iRes == DialogResult.OK)
           {
             bSuccess = oPlanData.Save(oSave.FileName);
+            this.FilePath = oSave.FileName;
             IsDirty = false;
           }
 
@@ -135,6 +136,11 @@ namespace peltevo.SportPro2
           break;
       }
 
+      // A plan saved under a name is no longer new, so a later Save keeps that name.
+      if (bSuccess)
+      {
+        this.IsNew = false;
+      }
       return bSuccess;
     }
 

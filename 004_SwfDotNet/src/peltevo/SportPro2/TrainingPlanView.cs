@@ -460,7 +460,10 @@ namespace peltevo.SportPro2
                         // section 2 writes "3_2.png". Equal sort orders overwrite each other's
                         // image.
                         tmpFileAdd += DrillEntry.SortOrder + "_" + section.SortOrder.ToString() + ".png";
-                        oPrintDrill.Render().Save(tmpFileAdd, System.Drawing.Imaging.ImageFormat.Png);
+                        using (FileStream oFile = File.Create(tmpFileAdd))
+                        {
+                            oPrintDrill.Render().Save(oFile, System.Drawing.Imaging.ImageFormat.Png);
+                        }
                         DrillEntry.LoadImageData(tmpFileAdd);
                     }
                 }

@@ -1,0 +1,144 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Microsoft.Reporting.WinForms;
+using Xunit;
+
+namespace peltevo.SportPro2.Tests
+{
+	public class TrainingPlanTests
+	{
+		static readonly Color Court = Color.FromArgb(222, 184, 135);
+
+		/// <summary>
+		/// File > New > Coach Plan, then in the Coach Plan tree a section with a player and one
+		/// drill, saved beforehand with a comment.
+		/// </summary>
+		private static Program PlanWithADrill(out string sDrillPath)
+		{
+			Program oProgram = new Program();
+			oProgram.NewDrill(0);
+			oProgram.Drop("Offence 1", new PointF(200, 200));
+			oProgram.Drill.Data.FieldHeader.Comments = "Run the lane";
+			sDrillPath = Sport.TempFile(".spro");
+			oProgram.Drill.FilePath = sDrillPath;
+			oProgram.Drill.IsNew = false;
+			oProgram.Menu("File", "Save");
+			oProgram.Menu("File", "Close");
+
+			oProgram.AnswerDialog<NewForm>(f =>
+			{
+				f.Controls.OfType<ListBox>().First().SelectedIndex = 2;
+				f.AcceptButton.PerformClick();
+			});
+			oProgram.AnswerDialog<PlanEditForm>(f =>
+			{
+				Program.Named<TextBox>(f, "textBoxTitle").Text = "Tuesday";
+				Program.Named<TextBox>(f, "textBoxDescription").Text = "Fast breaks";
+				f.AcceptButton.PerformClick();
+			});
+			oProgram.Menu("File", "New");
+			oProgram.Settle();
+			PlanTreeForm oTree = oProgram.Main.PlanTree;
+			oProgram.AnswerDialog<SectionEditForm>(f =>
+			{
+				Program.Named<TextBox>(f, "textBoxTitle").Text = "Warm up";
+				Program.Named<TextBox>(f, "textBoxDescription").Text = "Two lines";
+				Program.Named<DataGridView>(f, "dataGridViewPlayers").Rows.Add("Anna", "Guard", "Captain");
+				f.AcceptButton.PerformClick();
+			});
+			Assert.True(Program.Press(oTree, "New Section"));
+			TreeView oNodes = Program.Named<TreeView>(oTree, "treeViewPlan");
+			oNodes.SelectedNode = oNodes.Nodes[0].Nodes[0];
+			string sPath = sDrillPath;
+			oProgram.AnswerDialog<DrillEditForm>(f =>
+			{
+				oProgram.AnswerFileDialog(sPath);
+				Program.ButtonOf(f, "...").PerformClick();
+				Program.ButtonOf(f, "OK").PerformClick();
+			});
+			Assert.True(Program.Press(oTree, "Add a Field"));
+			return oProgram;
+		}
+
+		private static SportDocTrainingPlan Plan(Program oProgram)
+		{
+			return (SportDocTrainingPlan)((DockDocument)oProgram.Main.DockingPanel.ActiveTabbedDocument).Document;
+		}
+
+		[Fact]
+		public void PlanFromTheTreeIsShownSavedUnderItsNameAndReopened()
+		{
+			string sDrillPath;
+			using (Program oProgram = PlanWithADrill(out sDrillPath))
+			{
+				TrainingPlanView oView = (TrainingPlanView)oProgram.Main.DockingPanel.ActiveTabbedDocument;
+				ReportViewer oReport = oView.Controls.OfType<ReportViewer>().Single();
+				Bitmap oPage = oReport.Pages[0];
+				Assert.NotNull(Pixels.Find(oPage, Court, 10));
+				Assert.NotNull(Pixels.Find(oPage, Color.Black, new Rectangle(100, 100, 300, 40), 60));
+
+				string sPlanPath = Sport.TempFile(".spl");
+				oProgram.AnswerFileDialog(sPlanPath);
+				oProgram.Menu("File", "Save");
+				Assert.Equal(sPlanPath, Plan(oProgram).FilePath);
+				Assert.False(Plan(oProgram).IsNew);
+				Assert.Equal(sPlanPath, oProgram.Main.AppSettings.GetValue("RecentFile.1"));
+				// a second save keeps the name and asks nothing
+				Plan(oProgram).IsDirty = true;
+				oProgram.Menu("File", "Save");
+				Assert.False(Plan(oProgram).IsDirty);
+				oProgram.Menu("File", "Close");
+
+				oProgram.Main.ProcessFileOpen(sPlanPath);
+				oProgram.Settle();
+				PlanData oData = Plan(oProgram).Data;
+				Assert.Equal("Tuesday", oData.Title);
+				PlanData.Section oSection = (PlanData.Section)Assert.Single(oData.Sections);
+				Assert.Equal("Two lines", oSection.Description);
+				PlanData.Player oPlayer = (PlanData.Player)Assert.Single(oSection.Players);
+				Assert.Equal(new[] { "Anna", "Guard", "Captain" }, new[] { oPlayer.Name, oPlayer.Position, oPlayer.Comments });
+				PlanData.Drill oDrill = (PlanData.Drill)Assert.Single(oSection.Drills);
+				Assert.Equal(sDrillPath, oDrill.File);
+				Assert.Equal("Run the lane", oDrill.Comments);
+			}
+		}
+
+		[Fact]
+		public void PlanExportsWordHtmlTwiceIntoOneFolderAndPdf()
+		{
+			string sDrillPath;
+			using (Program oProgram = PlanWithADrill(out sDrillPath))
+			{
+				string sFolder = Sport.TempFile("");
+				Directory.CreateDirectory(sFolder);
+
+				string sWord = Path.Combine(sFolder, "plan.doc");
+				oProgram.AnswerFileDialog(sWord);
+				oProgram.Menu("File", "Export", "Word");
+				string sRtf = File.ReadAllText(sWord);
+				Assert.Contains("Warm up", sRtf);
+				Assert.Contains("\\pngblip", sRtf);
+
+				string sHtml = Path.Combine(sFolder, "plan.html");
+				for (int i = 0; i < 2; i++)
+				{
+					oProgram.AnswerFileDialog(sHtml);
+					oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "OK").PerformClick());
+					oProgram.Menu("File", "Export", "HTML");
+				}
+				Assert.Contains("<img src='images/0_0.png'", File.ReadAllText(sHtml));
+				Assert.True(File.Exists(Path.Combine(Path.Combine(sFolder, "images"), "0_0.png")));
+
+				string sPdf = Path.Combine(sFolder, "plan.pdf");
+				oProgram.AnswerFileDialog(sPdf);
+				oProgram.Menu("File", "Export", "PDF");
+				string sPdfText = Encoding.ASCII.GetString(File.ReadAllBytes(sPdf));
+				Assert.StartsWith("%PDF", sPdfText);
+				Assert.Contains("/Subtype/Image", sPdfText);
+			}
+		}
+	}
+}
