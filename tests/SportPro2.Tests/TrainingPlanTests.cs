@@ -107,6 +107,36 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		[Fact]
+		public void SectionsMoveUpAndAreDeletedWithTheirDrills()
+		{
+			string sDrillPath;
+			using (Program oProgram = PlanWithADrill(out sDrillPath))
+			{
+				PlanTreeForm oTree = oProgram.Main.PlanTree;
+				TreeView oNodes = Program.Named<TreeView>(oTree, "treeViewPlan");
+				oProgram.AnswerDialog<SectionEditForm>(f =>
+				{
+					Program.Named<TextBox>(f, "textBoxTitle").Text = "Cool down";
+					f.AcceptButton.PerformClick();
+				});
+				Assert.True(Program.Press(oTree, "New Section"));
+				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[1];
+				Assert.True(Program.Press(oTree, "Sort Up"));
+				PlanData oData = Plan(oProgram).Data;
+				Assert.Equal(new[] { "Cool down", "Warm up" }, oData.Sections.Cast<PlanData.Section>().Select(s => s.Title));
+				Assert.Equal("Cool down", oNodes.Nodes[0].Nodes[0].Text);
+				Assert.Single(oNodes.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>());
+
+				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[1];
+				oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "Yes").PerformClick());
+				Assert.True(Program.Press(oTree, "Delete"));
+				PlanData.Section oLeft = (PlanData.Section)Assert.Single(oData.Sections);
+				Assert.Equal(0, oLeft.SortOrder);
+				Assert.Empty(oLeft.Drills);
+			}
+		}
+
+		[Fact]
 		public void PlanExportsWordHtmlTwiceIntoOneFolderAndPdf()
 		{
 			string sDrillPath;
