@@ -301,6 +301,21 @@ namespace TD.SandBar
 
 		protected override void OnClick()
 		{
+			// a choice from a context menu is handled once the menu has closed and taken its
+			// items back, as a dialog it brings up outlasts the click
+			ContextMenuStrip strip = Physical.Owner as ContextMenuStrip;
+			if (strip != null)
+			{
+				strip.BeginInvoke((MethodInvoker)delegate { OnClickNow(); });
+			}
+			else
+			{
+				OnClickNow();
+			}
+		}
+
+		private void OnClickNow()
+		{
 			if (Activate != null)
 			{
 				Activate(this, EventArgs.Empty);
