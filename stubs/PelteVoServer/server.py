@@ -24,7 +24,8 @@ class Handler(BaseHTTPRequestHandler):
         # through a proxy the request names the whole URL; only its path counts
         if urllib.parse.urlsplit(self.path).path.endswith('_demo.txt'):
             with open(self.server.version_file) as f:
-                self.answer(200, f.read().strip())
+                lines = [l.strip() for l in f if not l.startswith('#')]
+            self.answer(200, '\n'.join(lines).strip())
         else:
             self.answer(404, 'not found')
 

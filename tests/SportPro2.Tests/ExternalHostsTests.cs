@@ -52,7 +52,7 @@ namespace peltevo.SportPro2.Tests
 
 		private string[] Browsed()
 		{
-			Assert.True(Program.Until(() => File.Exists(sBrowserLog), 5));
+			Assert.True(Program.Until(() => File.Exists(sBrowserLog) && File.ReadAllText(sBrowserLog).EndsWith("\n"), 5));
 			return File.ReadAllLines(sBrowserLog);
 		}
 
