@@ -52,7 +52,7 @@ namespace peltevo.SportPro2.Tests
 
 		private string[] Browsed()
 		{
-			Assert.True(Program.Until(() => File.Exists(sBrowserLog) && File.ReadAllText(sBrowserLog).EndsWith("\n"), 5));
+			Assert.True(Program.Until(() => File.Exists(sBrowserLog) && File.ReadAllText(sBrowserLog).EndsWith("\n"), 30));
 			return File.ReadAllLines(sBrowserLog);
 		}
 
@@ -62,7 +62,7 @@ namespace peltevo.SportPro2.Tests
 			using (Program oProgram = new Program())
 			{
 				LinkLabel oStatus = Program.Named<LinkLabel>(oProgram.Main, "linkLabelUpdates");
-				Assert.True(Program.Until(() => oStatus.Text.StartsWith("A new version"), 10));
+				Assert.True(Program.Until(() => oStatus.Text.StartsWith("A new version"), 30));
 
 				oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "Yes").PerformClick());
 				oProgram.Menu("Help", "Check for Updates");

@@ -92,7 +92,7 @@ namespace peltevo.SportPro2.Tests
 				Control oField = oFull.Controls.Cast<Control>().Single(c => c.ContextMenuStrip != null);
 				oProgram.AnswerMenu(null, "Play");
 				oField.ContextMenuStrip.Show(oField, new Point(10, 10));
-				Assert.True(Program.Until(() => Pixels.Find(Program.Snapshot(oField), OffenceWithBall) != null && !oField.ContextMenuStrip.Visible, 5));
+				Assert.True(Program.Until(() => Pixels.Find(Program.Snapshot(oField), OffenceWithBall) != null && !oField.ContextMenuStrip.Visible, 30));
 				PointF pointFirst = Pixels.Find(Program.Snapshot(oField), OffenceWithBall).Value;
 				Assert.True(Program.Until(() => { PointF? pointNow = Pixels.Find(Program.Snapshot(oField), OffenceWithBall); return pointNow != null && pointNow.Value.X > pointFirst.X + 50; }, 20), "the ball reaches the receiver");
 

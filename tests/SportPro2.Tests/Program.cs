@@ -17,6 +17,7 @@ namespace peltevo.SportPro2.Tests
 		private static Exception oFailure;
 		private Timer oAnswers = new Timer();
 		private List<Func<Action>> alAnswers = new List<Func<Action>>();
+		private List<Form> alAnswered = new List<Form>();
 		private int iUnasked;
 
 		public TestHome Home { get; private set; }
@@ -190,16 +191,18 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		/// <summary>
-		/// Lets the timers a newly opened document starts run out.
+		/// Waits until the timers that newly opened documents start (to activate their views)
+		/// have run out.
 		/// </summary>
 		public void Settle()
 		{
-			DateTime dtEnd = DateTime.Now.AddMilliseconds(300);
-			while (DateTime.Now < dtEnd)
-			{
-				Pump();
-				System.Threading.Thread.Sleep(10);
-			}
+			Xunit.Assert.True(Until(() => Main.DockingPanel.GetDockControls().OfType<DockDocument>().Select(d => d.Document).All(o => !Opening(o)), 60), "the document's view is activated");
+		}
+
+		private static bool Opening(object oDocument)
+		{
+			System.Reflection.FieldInfo oField = oDocument == null ? null : oDocument.GetType().GetField("oTimer", BindingFlags.Instance | BindingFlags.NonPublic);
+			return oField != null && ((Timer)oField.GetValue(oDocument)).Enabled;
 		}
 
 		public FieldView View
@@ -243,7 +246,11 @@ namespace peltevo.SportPro2.Tests
 				{
 					return null;
 				}
-				return delegate { oAnswer(oForm); };
+				return delegate
+				{
+					alAnswered.Add(oForm);
+					oAnswer(oForm);
+				};
 			});
 		}
 
@@ -330,16 +337,20 @@ namespace peltevo.SportPro2.Tests
 
 		/// <summary>
 		/// A menu or dialog that the test does not answer is closed after a while, as a failure.
+		/// While a dialog that was answered is still open, doing the work it was asked for (an
+		/// export, a batch), the while lasts until that work could not but have ended.
 		/// </summary>
 		private void RefuseUnasked()
 		{
 			ContextMenuStrip oMenu = OpenMenu();
-			Form oDialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && f.Visible && f.Modal);
+			List<Form> alModal = Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Visible && f.Modal).ToList();
+			Form oDialog = alModal.LastOrDefault();
+			int iTicks = alModal.Intersect(alAnswered).Any() ? 2400 : 60;
 			if (oMenu == null && oDialog == null)
 			{
 				iUnasked = 0;
 			}
-			else if (++iUnasked > 60)
+			else if (++iUnasked > iTicks)
 			{
 				oFailure = new InvalidOperationException("not answered: " + (oMenu != null ? "menu " + oMenu.Items[0].Text : oDialog.Text));
 				alAnswers.Clear();

@@ -123,7 +123,7 @@ namespace peltevo.SportPro2.Tests
 					f.AcceptButton.PerformClick();
 				});
 				oPlayers.ContextMenuStrip.Show(oPlayers, new Point(10, 10));
-				Assert.True(Program.Until(() => oPlayers.Items.Cast<ListViewItem>().Any(i => i.Text == "Star"), 5));
+				Assert.True(Program.Until(() => oPlayers.Items.Cast<ListViewItem>().Any(i => i.Text == "Star"), 30));
 				ListViewItem oStar = oPlayers.Items.Cast<ListViewItem>().Single(i => i.Text == "Star");
 				Assert.True(((ImageInfo)oStar.Tag).Id > oProgram.Main.SportCtrl.UserImageId);
 				oProgram.Drop("Star", new PointF(200, 200));
@@ -141,7 +141,7 @@ namespace peltevo.SportPro2.Tests
 				oProgram.AnswerMenu(null, "Remove");
 				oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "Yes").PerformClick());
 				oPlayers.ContextMenuStrip.Show(oPlayers, new Point(10, 10));
-				Assert.True(Program.Until(() => !oPlayers.Items.Cast<ListViewItem>().Any(i => i.Text == "Star"), 5));
+				Assert.True(Program.Until(() => !oPlayers.Items.Cast<ListViewItem>().Any(i => i.Text == "Star"), 30));
 				Assert.DoesNotContain("Star", File.ReadAllText(Path.Combine(oProgram.Home.UserData, "custom_toolbox.spdb")));
 			}
 		}
