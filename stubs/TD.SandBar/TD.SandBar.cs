@@ -283,7 +283,7 @@ namespace TD.SandBar
 			set
 			{
 				shortcut = value;
-				((ToolStripMenuItem)Physical).ShortcutKeys = SandBarManager.OnMainMenu(Physical) ? (Keys)value : Keys.None;
+				SandBarManager.SetShortcut(Physical, SandBarManager.OnMainMenu(Physical));
 			}
 		}
 		public Image Image { get { return Physical.Image; } set { Physical.Image = value; } }
@@ -902,7 +902,9 @@ namespace TD.SandBar
 		/// </summary>
 		internal static void SetShortcuts(ToolStripItemCollection physical, bool on)
 		{
-			foreach (ToolStripItem item in physical)
+			ToolStripItem[] items = new ToolStripItem[physical.Count];
+			physical.CopyTo(items, 0);
+			foreach (ToolStripItem item in items)
 			{
 				ToolStripMenuItem menuItem = item as ToolStripMenuItem;
 				if (menuItem == null)
@@ -914,13 +916,20 @@ namespace TD.SandBar
 			}
 		}
 
-		private static void SetShortcut(ToolStripItem item, bool on)
+		internal static void SetShortcut(ToolStripItem item, bool on)
 		{
 			ToolStripMenuItem menuItem = item as ToolStripMenuItem;
 			MenuButtonItem button = menuItem == null ? null : menuItem.Tag as MenuButtonItem;
 			if (button != null && button.Shortcut != Shortcut.None)
 			{
-				menuItem.ShortcutKeys = on ? (Keys)button.Shortcut : Keys.None;
+				Keys keys = on ? (Keys)button.Shortcut : Keys.None;
+				bool changed = menuItem.ShortcutKeys != keys;
+				menuItem.ShortcutKeys = keys;
+				// Mono's tool strips take up a shortcut as the item is added to them
+				if (on && changed && menuItem.Owner != null)
+				{
+					menuItem.Owner.Items.Insert(menuItem.Owner.Items.IndexOf(menuItem), menuItem);
+				}
 			}
 		}
 	}

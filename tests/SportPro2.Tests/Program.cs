@@ -130,6 +130,16 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		/// <summary>
+		/// The keys given pressed in the main window, as the window takes its command keys.
+		/// </summary>
+		public void Key(Keys iKeys)
+		{
+			MethodInfo oProcess = typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+			oProcess.Invoke(Main, new object[] { Message.Create(Main.Handle, 0x100, (IntPtr)(int)(iKeys & Keys.KeyCode), IntPtr.Zero), iKeys });
+			Pump();
+		}
+
+		/// <summary>
 		/// The main menu entry at the path of texts given.
 		/// </summary>
 		public ToolStripMenuItem MenuEntry(params string[] asPath)

@@ -32,6 +32,22 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		[Fact]
+		public void MainMenuShortcutWorksRightAfterTheStart()
+		{
+			using (Program oProgram = new Program())
+			{
+				bool bNew = false;
+				oProgram.AnswerDialog<NewForm>(f =>
+				{
+					bNew = true;
+					f.Close();
+				});
+				oProgram.Key(Keys.Control | Keys.N);
+				Assert.True(bNew);
+			}
+		}
+
+		[Fact]
 		public void ExpiredEvaluationShowsTheExpiryDialogAndRefusesTheKey()
 		{
 			using (TestHome oHome = new TestHome())
