@@ -116,9 +116,18 @@ namespace peltevo.SportPro2.Tests
 				oProgram.Drag(pointRun, pointP1);
 				Assert.Null(Link(oProgram, oP1, enAssoicationMode.Delay));
 
+				// a marking, and clearing the field, change a saved drill
+				oProgram.Drill.FilePath = Sport.TempFile(".spro");
+				oProgram.Drill.IsNew = false;
+				oProgram.Menu("File", "Save");
 				oProgram.Menu("Mode", "Draw", "Player Marking");
 				oProgram.Drag(pointD1, pointP1);
 				Assert.Same(oP1, Link(oProgram, oD1, enAssoicationMode.Tag).TargetItem);
+				Assert.True(oProgram.Drill.IsDirty);
+				oProgram.Menu("File", "Save");
+				oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "Yes").PerformClick());
+				oProgram.Menu("Edit", "Clear All");
+				Assert.Empty(oProgram.Drill.Data.Items);
 				Assert.True(oProgram.Drill.IsDirty);
 			}
 		}

@@ -255,6 +255,7 @@ namespace peltevo.SportPro2 {
 
                     oUndo.Assoications.Add(oAssociation);
                     this.Data.UndoList.Add(oUndo);
+                    this.ViewCtrl.DocumentDirty();
                 }
             }
 

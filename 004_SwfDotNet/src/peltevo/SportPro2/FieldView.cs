@@ -2468,6 +2468,7 @@ namespace peltevo.SportPro2
                 ((SportDocDrill)Document).Data.Associations.Clear();
                 ((SportDocDrill)Document).Data.UndoList.Clear();
                 this.UndoList_OnAdd (null, null);
+                this.oViewCtrl.DocumentDirty();
 
                 UpdateField();
             }
@@ -2559,6 +2560,7 @@ namespace peltevo.SportPro2
                     }
                 }
                 this.UndoList_OnAdd (null, null);
+                this.oViewCtrl.DocumentDirty();
                 UpdateField();
             }
         }
@@ -2582,6 +2584,7 @@ namespace peltevo.SportPro2
                     }
                 }
                 this.UndoList_OnAdd (null, null);
+                this.oViewCtrl.DocumentDirty();
                 UpdateField();
             }
         }
