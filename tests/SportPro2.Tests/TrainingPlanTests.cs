@@ -79,6 +79,16 @@ namespace peltevo.SportPro2.Tests
 				Bitmap oPage = oReport.Pages[0];
 				Assert.NotNull(Pixels.Find(oPage, Court, 10));
 				Assert.NotNull(Pixels.Find(oPage, Color.Black, new Rectangle(100, 100, 300, 40), 60));
+				TreeView oNodes = Program.Named<TreeView>(oProgram.Main.PlanTree, "treeViewPlan");
+				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[0];
+				oProgram.AnswerDialog<DrillEditForm>(f =>
+				{
+					oProgram.AnswerFileDialog(sDrillPath);
+					Program.ButtonOf(f, "...").PerformClick();
+					Program.Named<TextBox>(f, "textBoxDescription").Text = "Second";
+					Program.ButtonOf(f, "OK").PerformClick();
+				});
+				Assert.True(Program.Press(oProgram.Main.PlanTree, "Add a Field"));
 
 				string sPlanPath = Sport.TempFile(".spl");
 				oProgram.AnswerFileDialog(sPlanPath);
@@ -100,9 +110,14 @@ namespace peltevo.SportPro2.Tests
 				Assert.Equal("Two lines", oSection.Description);
 				PlanData.Player oPlayer = (PlanData.Player)Assert.Single(oSection.Players);
 				Assert.Equal(new[] { "Anna", "Guard", "Captain" }, new[] { oPlayer.Name, oPlayer.Position, oPlayer.Comments });
-				PlanData.Drill oDrill = (PlanData.Drill)Assert.Single(oSection.Drills);
-				Assert.Equal(sDrillPath, oDrill.File);
-				Assert.Equal("Run the lane", oDrill.Comments);
+				// each drill keeps its own place, and moves up from it
+				Assert.Equal(new[] { "Run the lane", "Second" }, oSection.Drills.Cast<PlanData.Drill>().Select(d => d.Comments));
+				Assert.Equal(new[] { 0, 1 }, oSection.Drills.Cast<PlanData.Drill>().Select(d => d.SortOrder));
+				Assert.Equal(sDrillPath, ((PlanData.Drill)oSection.Drills[0]).File);
+				oNodes = Program.Named<TreeView>(oProgram.Main.PlanTree, "treeViewPlan");
+				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[0].Nodes[1];
+				Assert.True(Program.Press(oProgram.Main.PlanTree, "Sort Up"));
+				Assert.Equal(new[] { "Second", "Run the lane" }, oSection.Drills.Cast<PlanData.Drill>().Select(d => d.Comments));
 			}
 		}
 

@@ -624,9 +624,7 @@ namespace peltevo.SportPro2
 				foreach(Planner.DrillRow oDrillRow in oSectionRow.GetDrillRows())
 				{
 					oDrill = new Drill();
-					// The drill takes the SortOrder of its section row, not a value of its own, so
-					// all drills in a section share one key.
-					oDrill.SortOrder = oSectionRow.SortOrder;
+					oDrill.SortOrder = oDrillRow.SortOrder;
 					oDrill.File = oDrillRow.FilePath;
 					oDrill.Comments = oDrillRow.Comments;
 					oDrill.Rotation = (enFieldRotation)oDrillRow.Rotation;
@@ -672,8 +670,7 @@ namespace peltevo.SportPro2
 				foreach(Planner.PlayerRow oPlayerRow in oSectionRow.GetPlayerRows())
 				{
 					oPlayer = new Player();
-					// Players, like drills, take the section's SortOrder.
-					oPlayer.SortOrder = oSectionRow.SortOrder;
+					oPlayer.SortOrder = oPlayerRow.SortOrder;
 					oPlayer.Name = oPlayerRow.Name;
 					oPlayer.Position = oPlayerRow.Position;
 					oPlayer.Comments = oPlayerRow.Comments;

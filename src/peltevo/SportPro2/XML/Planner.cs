@@ -141,6 +141,7 @@ namespace peltevo.SportPro2.XML
 			public int Layout { get { return Get<int>("Layout"); } }
 			public float FieldW { get { return Get<float>("FieldW"); } }
 			public float FieldH { get { return Get<float>("FieldH"); } }
+			public int SortOrder { get { return Get<int>("SortOrder"); } }
 		}
 
 		public class PlayerRow : TypedRow
@@ -152,6 +153,7 @@ namespace peltevo.SportPro2.XML
 			public string Name { get { return Get<string>("Name"); } }
 			public string Position { get { return Get<string>("Position"); } }
 			public string Comments { get { return Get<string>("Comments"); } }
+			public int SortOrder { get { return Get<int>("SortOrder"); } }
 		}
 		#endregion
 	}
