@@ -233,6 +233,22 @@ namespace peltevo.SportPro2.Tests
 				oProgram.AnswerDialog<Form>(f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
 				oProgram.Menu("File", "Close");
 				Assert.IsType<StartPageForm>(oProgram.Main.DockingPanel.ActiveTabbedDocument);
+
+				// exit asks for each drill; the views go with their toolbars, none left to the finalizer
+				oProgram.NewDrill(0);
+				FieldView oSecond = oProgram.View;
+				oProgram.NewDrill(0);
+				for (int i = 0; i < 2; i++)
+				{
+					oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "No").PerformClick());
+				}
+				oProgram.Menu("File", "Exit");
+				Assert.True(oProgram.Main.IsDisposed);
+				foreach (FieldView oClosed in new[] { oView, oSecond })
+				{
+					Assert.True(Program.Field<Control>(oClosed, "toolBarField").IsDisposed);
+					Assert.True(Program.Field<Control>(oClosed, "toolBarPlay").IsDisposed);
+				}
 			}
 		}
 

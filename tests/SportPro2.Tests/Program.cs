@@ -278,6 +278,14 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		/// <summary>
+		/// The value of the window's own field of the name given.
+		/// </summary>
+		public static T Field<T>(object oOwner, string sName)
+		{
+			return (T)oOwner.GetType().GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(oOwner);
+		}
+
+		/// <summary>
 		/// The control of the name given, anywhere in the window.
 		/// </summary>
 		public static T Named<T>(Control oWindow, string sName) where T : Control
@@ -362,7 +370,7 @@ namespace peltevo.SportPro2.Tests
 			}
 			else if (++iUnasked > iTicks)
 			{
-				oFailure = new InvalidOperationException("not answered: " + (oMenu != null ? "menu " + oMenu.Items[0].Text : oDialog.Text));
+				oFailure = oFailure ?? new InvalidOperationException("not answered: " + (oMenu != null ? "menu " + oMenu.Items[0].Text : oDialog.Text));
 				alAnswers.Clear();
 				if (oMenu != null)
 				{
@@ -418,8 +426,17 @@ namespace peltevo.SportPro2.Tests
 		private void Mouse(string sEvent, PointF pointField, MouseButtons iButton)
 		{
 			Point pointOffset = View.Render.FieldOffset;
-			MouseEventArgs e = new MouseEventArgs(iButton, 1, (int)Math.Round(pointField.X) + pointOffset.X, (int)Math.Round(pointField.Y) + pointOffset.Y, 0);
-			typeof(Control).GetMethod(sEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View.FieldPictureBox, new object[] { e });
+			Mouse(View.FieldPictureBox, sEvent, new Point((int)Math.Round(pointField.X) + pointOffset.X, (int)Math.Round(pointField.Y) + pointOffset.Y), iButton);
+		}
+
+		/// <summary>
+		/// The mouse event given (OnMouseDown, OnMouseMove, OnMouseUp, OnMouseClick) on the
+		/// control, at its point given.
+		/// </summary>
+		public static void Mouse(Control oControl, string sEvent, Point point, MouseButtons iButton)
+		{
+			MouseEventArgs e = new MouseEventArgs(iButton, 1, point.X, point.Y, 0);
+			typeof(Control).GetMethod(sEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oControl, new object[] { e });
 			Pump();
 		}
 
@@ -448,12 +465,15 @@ namespace peltevo.SportPro2.Tests
 			{
 				oMenu.Close();
 			}
-			foreach (DockDocument oDoc in Main.DockingPanel.GetDockControls().OfType<DockDocument>().Where(d => d.Document != null))
+			if (!Main.IsDisposed)
 			{
-				oDoc.Document.IsDirty = false;
+				foreach (DockDocument oDoc in Main.DockingPanel.GetDockControls().OfType<DockDocument>().Where(d => d.Document != null))
+				{
+					oDoc.Document.IsDirty = false;
+				}
+				Main.Close();
+				Pump();
 			}
-			Main.Close();
-			Pump();
 			Home.Dispose();
 		}
 	}

@@ -202,6 +202,10 @@ namespace peltevo.SportPro2
                 {
                     components.Dispose();
                 }
+                // The toolbars stand in the main window only while the view is active, so they
+                // are not among its controls.
+                this.toolBarField.Dispose();
+                this.toolBarPlay.Dispose();
             }
             base.Dispose(disposing);
         }
