@@ -173,8 +173,10 @@ namespace Divelements.Navisight
 		private Rectangle TileOf(int index)
 		{
 			int size = ClientSize.Width - 8;
-			int y = 4 + index * (size + 4);
-			return new Rectangle(4 + AutoScrollPosition.X, y + AutoScrollPosition.Y, size, size);
+			// the tiles share the bar's height where square ones would not all fit
+			int height = Math.Min(size, (ClientSize.Height - 4) / buttons.Count - 4);
+			int y = 4 + index * (height + 4);
+			return new Rectangle(4 + AutoScrollPosition.X, y + AutoScrollPosition.Y, size, height);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

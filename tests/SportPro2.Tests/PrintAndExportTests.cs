@@ -1,8 +1,10 @@
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Divelements.Navisight;
 using Xunit;
 
 namespace peltevo.SportPro2.Tests
@@ -72,6 +74,52 @@ namespace peltevo.SportPro2.Tests
 				oProgram.Menu("File", "Export", "HTML");
 				Assert.Contains("<img src='images/Untitled.png'", File.ReadAllText(sHtml));
 				Assert.Equal(oProgram.View.Field.FieldSize, Picture(Path.Combine(Path.Combine(sFolder, "images"), "Untitled.png")).Size);
+			}
+		}
+
+		[Fact]
+		public void PageSetupKeepsTheMarginsAndTakesTheLayoutAndTheFieldAreaChosen()
+		{
+			using (Program oProgram = DrillWithComments())
+			{
+				Margins oBefore = null, oAfter = null;
+				oProgram.AnswerDialog<PrintWithPreview>(f =>
+				{
+					// the paper dialog, left with OK
+					PageSetupDialog oPaper = Program.Field<PageSetupDialog>(f, "pageSetupDialog1");
+					oBefore = (Margins)oPaper.PageSettings.Margins.Clone();
+					oProgram.AnswerDialog<Form>(p => Program.ButtonOf(p, "OK").PerformClick());
+					Program.ButtonOf(f, "Page Setup").PerformClick();
+					oAfter = oPaper.PageSettings.Margins;
+
+					// the first layout, then the last one at the bottom of the bar
+					ButtonBar oBar = Program.Named<ButtonBar>(f, "buttonBar1");
+					Program.Mouse(oBar, "OnMouseClick", new Point(oBar.ClientSize.Width / 2, 10), MouseButtons.Left);
+					Program.Mouse(oBar, "OnMouseClick", new Point(oBar.ClientSize.Width / 2, oBar.ClientSize.Height - 10), MouseButtons.Left);
+
+					// the top half of the upright field
+					Program.Named<ComboBox>(f, "comboBoxOrientation").SelectedIndex = (int)enFieldRotation.Vertical;
+					oProgram.AnswerDialog<PrintAreaForm>(a =>
+					{
+						Rectangle rectAll = Program.Field<Rectangle>(a, "rectSelection");
+						PictureBox oPicture = Program.Named<PictureBox>(a, "pictureBox1");
+						Point pointBottom = new Point(rectAll.Left + rectAll.Width / 2, rectAll.Bottom - 2);
+						Program.Mouse(oPicture, "OnMouseDown", pointBottom, MouseButtons.Left);
+						Program.Mouse(oPicture, "OnMouseMove", new Point(pointBottom.X, rectAll.Top + rectAll.Height / 2), MouseButtons.Left);
+						Program.Mouse(oPicture, "OnMouseUp", new Point(pointBottom.X, rectAll.Top + rectAll.Height / 2), MouseButtons.Left);
+						Program.ButtonOf(a, "OK").PerformClick();
+					});
+					Program.ButtonOf(f, "Field Area").PerformClick();
+					Program.ButtonOf(f, "OK").PerformClick();
+				});
+				oProgram.Menu("File", "Page Setup");
+
+				Assert.Equal(oBefore, oAfter);
+				FieldData.Header oHeader = oProgram.Drill.Data.FieldHeader;
+				Assert.Equal(1, oHeader.VertPos);
+				Assert.Equal(enFieldRotation.Vertical, oHeader.PrintRotation);
+				Assert.Equal(new[] { 0f, 0f, 1f }, new[] { oHeader.SectionLeft, oHeader.SectionTop, oHeader.SectionWidth });
+				Assert.InRange(oHeader.SectionHeight, 0.49f, 0.51f);
 			}
 		}
 

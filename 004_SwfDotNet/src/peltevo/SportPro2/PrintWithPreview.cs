@@ -436,10 +436,46 @@ namespace peltevo.SportPro2
 			return rectReturn;
 		}
 
+		/// <summary>
+		/// Whether the page setup dialog is Mono's, which converts the margins itself.
+		/// </summary>
+		internal static bool MonoDialog
+		{
+			get { return Type.GetType("Mono.Runtime") != null; }
+		}
+
+		/// <summary>
+		/// Mono's page setup dialog shows the margins in whole millimetres in metric regions, else
+		/// in tenths of an inch, and gives back what it shows. A margin that comes back as it was
+		/// shown keeps its own value, so OK without a change changes nothing.
+		/// </summary>
+		internal static void KeepShownMargins(Margins oBefore, Margins oAfter)
+		{
+			if (MonoDialog)
+			{
+				oAfter.Left = Shown(oAfter.Left) == Shown(oBefore.Left) ? oBefore.Left : oAfter.Left;
+				oAfter.Right = Shown(oAfter.Right) == Shown(oBefore.Right) ? oBefore.Right : oAfter.Right;
+				oAfter.Top = Shown(oAfter.Top) == Shown(oBefore.Top) ? oBefore.Top : oAfter.Top;
+				oAfter.Bottom = Shown(oAfter.Bottom) == Shown(oBefore.Bottom) ? oBefore.Bottom : oAfter.Bottom;
+			}
+		}
+
+		/// <summary>
+		/// A margin as Mono's dialog shows it, converted with the units that dialog takes.
+		/// </summary>
+		private static int Shown(int iMargin)
+		{
+			return PrinterUnitConvert.Convert(iMargin, PrinterUnit.ThousandthsOfAnInch,
+				RegionInfo.CurrentRegion.IsMetric ? PrinterUnit.TenthsOfAMillimeter : PrinterUnit.Display);
+		}
+
 		private void buttonPageSetup_Click(object sender, System.EventArgs e)
 		{
+			// The Windows page setup dialog reads the margins as millimetres in metric regions;
+			// Mono's dialog converts hundredths of an inch itself, so there they stay as they are.
+			bool bMetric = RegionInfo.CurrentRegion.IsMetric && !MonoDialog;
 			// convert the standard margins over for metric regions
-			if (RegionInfo.CurrentRegion.IsMetric)
+			if (bMetric)
 			{
 				// Margins are held in hundredths of an inch. In metric regions they are multiplied
 				// by 2.54 before the dialog opens (100 becomes 254) and divided back only if it is
@@ -458,16 +494,18 @@ namespace peltevo.SportPro2
 					pageSetupDialog1.PageSettings.Margins.Right * 2.54000000259);
 			}
 
+			Margins oShown = (Margins)pageSetupDialog1.PageSettings.Margins.Clone();
 			// show dialog and only update the preview if the user clicked on OK
 			if (pageSetupDialog1.ShowDialog() == DialogResult.OK)
 			{
+				KeepShownMargins(oShown, pageSetupDialog1.PageSettings.Margins);
 				PrintLayout();
 				buttonBar1.Refresh();
 				pictureBoxPage.Invalidate();
 				pictureBoxPage.Update();
 			}
 			else
-				if (RegionInfo.CurrentRegion.IsMetric)
+				if (bMetric)
 				{
 					// convert the margins back for metric regions
 					pageSetupDialog1.PageSettings.Margins.Top = (int)Math.Round((double)
@@ -559,13 +597,13 @@ namespace peltevo.SportPro2
 			if (oData.FieldHeader.PrintRotation == 
 				enFieldRotation.Vertical)
 			{
-				// Portrait print uses SelectionHorizontal and other rotations use
-				// SelectionVertical; the same property is read back below.
-				dialogArea.SelectionHorizontal = rectSelection;
+				// The selection is handed over in the property of the print orientation and read
+				// back from the same one below.
+				dialogArea.SelectionVertical = rectSelection;
 			}
 			else
 			{
-				dialogArea.SelectionVertical = rectSelection;
+				dialogArea.SelectionHorizontal = rectSelection;
 			}
 
 			// only save the results if the user selected OK
@@ -574,11 +612,11 @@ namespace peltevo.SportPro2
 				if (oData.FieldHeader.PrintRotation == 
 					enFieldRotation.Vertical)
 				{
-					rectSelection = dialogArea.SelectionHorizontal;
+					rectSelection = dialogArea.SelectionVertical;
 				}
 				else
 				{
-					rectSelection = dialogArea.SelectionVertical;
+					rectSelection = dialogArea.SelectionHorizontal;
 				}
 				PrintLayout(false);
 				oData.FieldHeader.SectionLeft = rectSelection.Left;

@@ -361,17 +361,19 @@ namespace peltevo.SportPro2
 
         public void PageSetup()
         {
-            // In metric regions margins are multiplied by 2.54 before the dialog opens, and
-            // divided back only on cancel. For example, 100 becomes 254 and returns to 100. On OK
-            // the dialog's values are kept.
-            if (System.Globalization.RegionInfo.CurrentRegion.IsMetric == true)
+            // In metric regions margins are multiplied by 2.54 before the Windows dialog opens,
+            // and divided back only on cancel. For example, 100 becomes 254 and returns to 100. On
+            // OK the dialog's values are kept. Mono's dialog converts hundredths of an inch itself.
+            bool bMetric = System.Globalization.RegionInfo.CurrentRegion.IsMetric == true && !PrintWithPreview.MonoDialog;
+            if (bMetric)
             {
                 oPageDialog.PageSettings.Margins.Top = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Top * 2.54000000259));
                 oPageDialog.PageSettings.Margins.Bottom = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Bottom * 2.54000000259));
                 oPageDialog.PageSettings.Margins.Left = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Left * 2.54000000259));
                 oPageDialog.PageSettings.Margins.Right = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Right * 2.54000000259));
             }
-            if (oPageDialog.ShowDialog() != DialogResult.OK && System.Globalization.RegionInfo.CurrentRegion.IsMetric == true)
+            System.Drawing.Printing.Margins oShown = (System.Drawing.Printing.Margins)oPageDialog.PageSettings.Margins.Clone();
+            if (oPageDialog.ShowDialog() != DialogResult.OK && bMetric)
             {
                 oPageDialog.PageSettings.Margins.Top = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Top / 2.54000000259));
                 oPageDialog.PageSettings.Margins.Bottom = (int)(Math.Round((double)oPageDialog.PageSettings.Margins.Bottom / 2.54000000259));
@@ -380,6 +382,7 @@ namespace peltevo.SportPro2
                 // On cancel the report is not reloaded.
                 return;
             }
+            PrintWithPreview.KeepShownMargins(oShown, oPageDialog.PageSettings.Margins);
 
             LoadReportDef(oPageDialog.PageSettings);
             UpdateView();
