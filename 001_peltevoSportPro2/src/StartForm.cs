@@ -149,7 +149,28 @@ namespace peltevo.SportPro2
                 else
                     sRet = "Could not contact server.";
             }
+            catch (System.FormatException ex)
+            {
+                sRet = UpdateDataUnreadable(ex, bQuiet);
+            }
+            catch (System.ArgumentException ex)
+            {
+                sRet = UpdateDataUnreadable(ex, bQuiet);
+            }
+            catch (System.OverflowException ex)
+            {
+                sRet = UpdateDataUnreadable(ex, bQuiet);
+            }
             return sRet;
+        }
+
+        private string UpdateDataUnreadable(Exception ex, bool bQuiet)
+        {
+            System.Diagnostics.Trace.WriteLine(ex.ToString());
+            if (bQuiet)
+                return "Could not read update information.";
+            System.Windows.Forms.MessageBox.Show(this, "The update information could not be read. Please try again later.", SportCtrl.Info.Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return "";
         }
 
         public override void ShowHelp()
