@@ -160,6 +160,7 @@ namespace peltevo.SportPro2
 				oImgInfo.BallImageScale = (Image)this.BallImageScale.Clone();
 			}
 			oImgInfo.CurrentScale = this.CurrentScale;
+			oImgInfo.iCurrentRotate = this.iCurrentRotate;
 
 			return oImgInfo;
 
@@ -347,6 +348,7 @@ namespace peltevo.SportPro2
 		public override ImageInfo Copy()
 		{
 			ImageInfoImageFile oImgInfo = new ImageInfoImageFile(base.Copy());
+			oImgInfo.iCurrentRotate = this.iCurrentRotate;
 			
 			if(this.MainImage!= null)
 			{
@@ -376,6 +378,12 @@ namespace peltevo.SportPro2
 			{
 				iW = (int)Math.Round(this.MainImageScale.Width/fCurrentScale);
 				iH = (int)Math.Round(this.MainImageScale.Height/fCurrentScale);
+				if((int)iCurrentRotate % 2 == 1)
+				{
+					int iT = iW;
+					iW = iH;
+					iH = iT;
+				}
 				iW = (int)Math.Round(iW * fScale);
 				iH = (int)Math.Round(iH * fScale);
 			}
@@ -414,6 +422,10 @@ namespace peltevo.SportPro2
 		
 		public override void Rotate(RotateFlipType rotateFlipType)
 		{
+			if(this.MainImageScale != null && (int)iCurrentRotate % 2 != (int)rotateFlipType % 2)
+			{
+				this.MainImageScale.RotateFlip(RotateFlipType.Rotate90FlipNone);
+			}
 			iCurrentRotate = rotateFlipType;
 			Scale(fCurrentScale);
 		}
