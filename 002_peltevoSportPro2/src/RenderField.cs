@@ -392,7 +392,14 @@ namespace peltevo.SportPro2
 
         // The metafile graphics replaces m_FieldDC, so RenderSelected below draws onto the
         // metafile.
-        m_FieldDC = Graphics.FromImage(new Metafile(sPath));
+        Bitmap oRefBmp = new Bitmap(1, 1);
+        Graphics oRefDC = Graphics.FromImage(oRefBmp);
+        IntPtr hRefDC = oRefDC.GetHdc();
+        Metafile oMetafile = new Metafile(sPath, hRefDC);
+        oRefDC.ReleaseHdc(hRefDC);
+        oRefDC.Dispose();
+        oRefBmp.Dispose();
+        m_FieldDC = Graphics.FromImage(oMetafile);
 
         m_FieldDC.SmoothingMode = SmoothingMode.HighQuality;
         // The metafile background is light grey, unlike the white bitmap.
@@ -517,8 +524,8 @@ namespace peltevo.SportPro2
               case enObjectType.Text:
                 float fX, fY;
                 SizeF sTextSize = m_FieldDC.MeasureString(oInfo.Text, oInfo.TextFont);
-                fX = oInfo.BoxLeft - (sTextSize.Width / 2);
-                fY = oInfo.BoxTop - (sTextSize.Height / 2);
+                fX = m_pFieldOffset.X + oInfo.BoxLeft - (sTextSize.Width / 2);
+                fY = m_pFieldOffset.Y + oInfo.BoxTop - (sTextSize.Height / 2);
 
                 m_FieldDC.DrawRectangle(oLinePen, fX, fY, sTextSize.Width, sTextSize.Height);
 
