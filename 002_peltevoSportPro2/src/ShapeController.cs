@@ -83,6 +83,43 @@ namespace peltevo.SportPro2
 				// load the schema from the assembly
 				System.IO.Stream myStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("peltevo.SportPro2.XML.Shape.xsd");
 				myDataSet.ReadXmlSchema(myStream);
+
+				// points
+				DataTable dt = myDataSet.Tables["Point"];
+				foreach (ShapePoint oPoint in alPoints)
+				{
+					DataRow dr = dt.NewRow();
+					dr["Id"] = oPoint.Id;
+					dr["X"] = oPoint.X;
+					dr["Y"] = oPoint.Y;
+					dr["DX"] = oPoint.DX;
+					dr["DY"] = oPoint.DY;
+					dt.Rows.Add(dr);
+				}
+
+				// shapes
+				dt = myDataSet.Tables["ShapeItems"];
+				foreach (ShapeInfo oInfo in alShapeInfo)
+				{
+					DataRow dr = dt.NewRow();
+					dr["Id"] = oInfo.Id;
+					dr["Type"] = (int)oInfo.Type;
+					dt.Rows.Add(dr);
+				}
+
+				// shape->point mapping
+				dt = myDataSet.Tables["ShapePoint"];
+				foreach (ShapeInfo oInfo in alShapeInfo)
+				{
+					foreach (ShapePoint oPoint in oInfo.Points)
+					{
+						DataRow dr = dt.NewRow();
+						dr["ShapeId"] = oInfo.Id;
+						dr["PointId"] = oPoint.Id;
+						dt.Rows.Add(dr);
+					}
+				}
+
                 myDataSet.WriteXml(sFilename);
 				myDataSet.Dispose();
 			}
