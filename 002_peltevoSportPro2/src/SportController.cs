@@ -144,6 +144,8 @@ namespace peltevo.SportPro2
 		// write the current data to file
 		public bool Save(string sFilename)
 		{
+			bool bResult = true;
+
 			// create a new DataSet
 			try 
 			{
@@ -151,18 +153,21 @@ namespace peltevo.SportPro2
 				oDataSet = new SportInfoDataSet();
 
 				// populate the new object
-				UpdateData();
+				bResult = UpdateData();
 
 				// write the xml out
-				oDataSet.WriteXml(sFilename);
+				if (bResult)
+					oDataSet.WriteXml(sFilename);
 			}
 			catch(Exception ex) 
 			{
+				bResult = false;
+
 				// log the exception.
 				Logging.ProcessExpetion(ex);
 			}
 
-			return true;
+			return bResult;
 		}
 
 		// main load logic. dataset already exists.
@@ -616,14 +621,11 @@ namespace peltevo.SportPro2
 			System.Drawing.Image oImage;
 			System.IO.Stream ioStreamR; // for loading up
 
-			// The file is opened only for reading; the stream is closed again right after
-			// decoding.
+			// The file is opened only for reading; the stream is closed again once the
+			// image has been copied.
 			ioStreamR = System.IO.File.OpenRead(sFile);
 
 			oImage = System.Drawing.Image.FromStream(ioStreamR);
-
-			ioStreamR.Close();
-			ioStreamR.Dispose(); // try to forece unlock
 
 			// now build up a full size image.
 
@@ -637,6 +639,9 @@ namespace peltevo.SportPro2
 
 			// dispose of the file image
 			oImage.Dispose();
+
+			ioStreamR.Close();
+			ioStreamR.Dispose(); // try to forece unlock
 			
 			//return the new image
 			return oBmp;
