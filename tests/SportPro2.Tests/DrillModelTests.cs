@@ -91,6 +91,19 @@ namespace peltevo.SportPro2.Tests
 			oData.UndoList.Redo();
 			Assert.Equal(new System.Drawing.PointF(520, 320), TestDrill.Pos(oDrill.P2));
 
+			// a resized zone gets its size back
+			FieldData.Point oZone = oDrill.Zone.ItemPoint;
+			float fWidth = oZone.PointW;
+			UndoPoint oResize = new UndoPoint();
+			oResize.Action = enUndoAction.Change;
+			oResize.Points.Add(oZone.Copy());
+			oData.UndoList.Add(oResize);
+			oZone.SetXYWH(oZone.PointX, oZone.PointY, fWidth + 40, oZone.PointH);
+			oData.UndoList.Undo();
+			Assert.Equal(fWidth, oZone.PointW);
+			oData.UndoList.Redo();
+			Assert.Equal(fWidth + 40, oZone.PointW);
+
 			int iLinks = oData.Associations.Count;
 			oData.DeleteItem(oDrill.Dribble);
 			Assert.Equal(-1, oData.Items.IndexOf(oDrill.Dribble.ItemId));

@@ -416,9 +416,9 @@ namespace peltevo.SportPro2 {
                         oMyOriginalPoint.PointX = oPoint.PointX;
                         oMyOriginalPoint.PointY = oPoint.PointY;
                         oMyOriginalPoint.CurrentScale = oPoint.CurrentScale;
-                        // Undo calls SetXYWH for points that are not zones while redo calls it
+                        // Undo calls SetXYWH for every point while redo calls it
                         // only for zones, so the two directions take different paths.
-                        if (oPoint.Mode!=enPointMode.Zone) oMyOriginalPoint.SetXYWH(oPoint.PointX,oPoint.PointY,oPoint.PointW,oPoint.PointH);
+                        oMyOriginalPoint.SetXYWH(oPoint.PointX,oPoint.PointY,oPoint.PointW,oPoint.PointH);
                         // The stored point takes the values it replaced, width and height
                         // included, so undo and redo alternate.
                         oPoint.PointX = oUndoPoint.PointX;
