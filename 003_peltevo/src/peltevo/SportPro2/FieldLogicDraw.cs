@@ -425,8 +425,7 @@ namespace peltevo.SportPro2
 							//Make sure receive and move of Move type is not an option.
 							if (((LineTypeInfo)oImageInfo).BaseType == enBaseLineType.Receive)
 							{
-								((LineTypeInfo)oImageInfo).BaseType = enBaseLineType.Move;
-								oImageInfo = ViewCtrl.ShowLineTypeSelectionForm(oPoint, ((LineTypeInfo)oImageInfo).BaseType);
+								oImageInfo = ViewCtrl.ShowLineTypeSelectionForm(oPoint, enBaseLineType.Move);
 							}
 							else
 							{
