@@ -76,6 +76,7 @@ namespace peltevo.SportPro2 {
 							}
 						}
 						
+						this.oFoundPlayer = null;
 					} else if (oCurrentUndo != null) {
 						Data.UndoList.Add(oCurrentUndo);
 						oCurrentUndo = null;
