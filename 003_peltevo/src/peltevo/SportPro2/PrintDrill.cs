@@ -272,8 +272,8 @@ namespace peltevo.SportPro2
 
 		public Image Render()
 		{	
-			// The Graphics, pens, font and brush made here are not disposed. The caller owns the
-			// returned bitmap.
+			// The Graphics, pens, font and brush made here are disposed before returning. The caller
+			// owns the returned bitmap.
 			Bitmap			bmpPage = new Bitmap(sizePage.Width, sizePage.Height);
 			Graphics		gfxPage = Graphics.FromImage(bmpPage);
 
@@ -286,6 +286,7 @@ namespace peltevo.SportPro2
 			{
 				Pen pMargin = new Pen(Color.LightGray, 1);
 				gfxPage.DrawRectangle(pMargin, PageMargins);
+				pMargin.Dispose();
 				// Clipping keeps the field inside the margins only while ShowMargins is on. It is
 				// reset before the text is drawn.
 				gfxPage.SetClip(PageMargins);
@@ -353,15 +354,21 @@ namespace peltevo.SportPro2
 				gfxPage.SetClip(txtBox);
 
 				// print the text
-				gfxPage.DrawString(oFieldData.FieldHeader.Comments,
-					new Font("Arial", iTextSize), new SolidBrush(Color.Black), 
-					txtBox, 
-					txtFormat);
+				using(Font fontText = new Font("Arial", iTextSize))
+				using(SolidBrush brushText = new SolidBrush(Color.Black))
+				{
+					gfxPage.DrawString(oFieldData.FieldHeader.Comments,
+						fontText, brushText, 
+						txtBox, 
+						txtFormat);
+				}
+				txtFormat.Dispose();
 
 
 				// reset the clipping region
 				gfxPage.ResetClip();
 			}
+			gfxPage.Dispose();
 
 			
 			return bmpPage;
@@ -381,7 +388,7 @@ namespace peltevo.SportPro2
 			// transparent
 			if(bShowBG)
 			{
-				gfxPage.Clear(Color.Black);
+				gfxPage.Clear(colorBG);
 			}
 			else
 			{
@@ -458,6 +465,9 @@ namespace peltevo.SportPro2
 			{
 				gfxPage.DrawImage((Image) bmpPlay, pointFieldPos.X, pointFieldPos.Y, iPrintWidth, iPrintHeight);
 			}
+			gfxPlay.Dispose();
+			bmpPlay.Dispose();
+			gfxPage.Dispose();
 
 
 			return bmpPage;
