@@ -200,6 +200,12 @@ namespace peltevo.SportPro2
 						if (this.CurrentDrill >= oSection.Drills.Count) 
 						{
 							this.iPrinted = enPlanPrinted.Section;
+							// the section is complete even when the page is full
+							if (bWorkInProgress)
+							{
+								this.iFirstChar = 0;
+								this.CurrentSection++;
+							}
 						}
 					}
 					// if the page is not full then go to the next section
@@ -464,13 +470,13 @@ namespace peltevo.SportPro2
 			{
 				fheight = rectPage.Height;
 			}
+			int iLast = 0;
 			// can I print a minimum of 200 pixles in the remaining area
 			if (fheight >= 200) 
 			{
 
 				// draw some text on the graphics object
 				string strText = oDrill.Comments.Substring(this.iFirstChar, oDrill.Comments.Length - this.iFirstChar);
-				int iLast;
 				int iLastLine;
 				sizeDesc = g.MeasureString(strText, 
 					fontBody, 
@@ -516,7 +522,9 @@ namespace peltevo.SportPro2
 
 				// draw the description
 				RectangleF rectDesc = new RectangleF(rectPage.Left, fCurrentY, sizeDesc.Width, sizeDesc.Height);
-				g.DrawString(oDrill.Comments, fontBody, brush, rectDesc, format);
+				g.DrawString(oDrill.Comments.Substring(this.iFirstChar, iLast), fontBody, brush, rectDesc, format);
+				// record what char was printed for next time
+				this.iFirstChar += iLast;
 
 				Pen pen = new Pen(Color.Black, 1f);
 				// The field area sits in the right column and starts at fCurrentY, which has
