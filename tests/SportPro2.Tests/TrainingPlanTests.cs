@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
@@ -118,6 +119,18 @@ namespace peltevo.SportPro2.Tests
 				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[0].Nodes[1];
 				Assert.True(Program.Press(oProgram.Main.PlanTree, "Sort Up"));
 				Assert.Equal(new[] { "Second", "Run the lane" }, oSection.Drills.Cast<PlanData.Drill>().Select(d => d.Comments));
+
+				// a drill's own field area and turn stay when its properties are looked at
+				PlanData.Drill oDrill = (PlanData.Drill)oSection.Drills[0];
+				oDrill.FieldX = 0.25f;
+				oDrill.FieldW = 0.5f;
+				oDrill.Rotation = enFieldRotation.Vertical;
+				oNodes.SelectedNode = oNodes.Nodes[0].Nodes[0].Nodes[0];
+				oProgram.AnswerDialog<DrillEditForm>(f => Program.ButtonOf(f, "Cancel").PerformClick());
+				typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oNodes, new object[] { System.EventArgs.Empty });
+				oProgram.Settle();
+				Assert.Equal(new[] { 0.25f, 0.5f }, new[] { oDrill.FieldX, oDrill.FieldW });
+				Assert.Equal(enFieldRotation.Vertical, oDrill.Rotation);
 			}
 		}
 

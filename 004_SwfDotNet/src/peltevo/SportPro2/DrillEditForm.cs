@@ -236,7 +236,9 @@ namespace peltevo.SportPro2
 			if(oDrill != null)
 			{
                 // OpenField overwrites oDrill's section and rotation with the file header's
-                // values, so the reads below see the file's values.
+                // values, so the drill's own values are kept here and restored below.
+                RectangleF rectSaved = new RectangleF(oDrill.FieldX, oDrill.FieldY, oDrill.FieldW, oDrill.FieldH);
+                enFieldRotation eSavedRotation = oDrill.Rotation;
                 bFieldOpen = OpenField(oDrill.File);
                 if (bFieldOpen)
                 {   // Load field 
@@ -245,7 +247,13 @@ namespace peltevo.SportPro2
                     // Must be set before SelectedIndex: changing the index can fire
                     // comboBoxRotation_SelectedIndexChanged, which transforms rectSelection.
                     rectSelection = new RectangleF(oDrill.FieldX, oDrill.FieldY, oDrill.FieldW, oDrill.FieldH);
-                    comboBoxRotation.SelectedIndex = (int)oDrill.Rotation;
+                    comboBoxRotation.SelectedIndex = (int)eSavedRotation;
+                    rectSelection = rectSaved;
+                    oDrill.FieldX = rectSaved.Left;
+                    oDrill.FieldY = rectSaved.Top;
+                    oDrill.FieldW = rectSaved.Width;
+                    oDrill.FieldH = rectSaved.Height;
+                    oDrill.Rotation = eSavedRotation;
                     UpdateFieldImage();
                 }
             }
@@ -293,6 +301,7 @@ namespace peltevo.SportPro2
                 bFieldOpen = OpenField(textBoxFile.Text);
                 if (bFieldOpen)
                 {
+                    rectSelection = new RectangleF(oDrill.FieldX, oDrill.FieldY, oDrill.FieldW, oDrill.FieldH);
                     // If the file was vertical, this fires the change handler, which rotates the
                     // field back to horizontal.
                     comboBoxRotation.SelectedIndex = (int)enFieldRotation.Horizontal;
