@@ -242,11 +242,13 @@ namespace peltevo.SportPro2
 		/// </summary>
 		public DrillFullScreenForm(FieldInfo oInfo, Point oOffset) 
 		{
+			InitializeComponent();
+
 			oFieldInfo = oInfo;
 			oRenderField = new RenderField(oFieldInfo);
 
 			// set the top left of the window to focus on the "oOffset" field point
-			Point pointNewLocation = new Point(oOffset.X - (int)(ClientSize.Width/2), oOffset.Y - (int)(ClientSize.Height/2));
+			Point pointNewLocation = new Point((int)(ClientSize.Width/2) - oOffset.X, (int)(ClientSize.Height/2) - oOffset.Y);
 			// The clamp keeps the offset from going positive, which would leave a gap at the top
 			// or left.
 			if(pointNewLocation.X > 0)
@@ -254,8 +256,7 @@ namespace peltevo.SportPro2
 			if(pointNewLocation.Y > 0)
 				pointNewLocation.Y = 0;
 			oRenderField.FieldOffset = pointNewLocation;
-
-			InitializeComponent();
+			ResetRender();
 
 			bPlaying = false;
 			bKeyDown = false;

@@ -2824,8 +2824,8 @@ namespace peltevo.SportPro2
             {
                 Point ptDispCenter;
                 Point ptOffset = oRenderField.FieldOffset;
-                ptDispCenter = new Point(ptOffset.X + oRenderField.DisplaySize.Width / 2,
-                                         oRenderField.FieldOffset.Y + oRenderField.DisplaySize.Height / 2);
+                ptDispCenter = new Point(oRenderField.DisplaySize.Width / 2 - ptOffset.X,
+                                         oRenderField.DisplaySize.Height / 2 - oRenderField.FieldOffset.Y);
                 this.oFullScreenDlg = new DrillFullScreenForm(oFieldInfo.Copy(), ptDispCenter);
                 this.oFullScreenDlg.Data = ((SportDocDrill) Document).Data.Copy();
                 this.oFullScreenDlg.RenderObj = oRenderObj;
