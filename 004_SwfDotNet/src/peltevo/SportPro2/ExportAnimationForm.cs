@@ -445,7 +445,7 @@ namespace peltevo.SportPro2 {
 		}
 		/// <summary>
 		/// Returns false when no output path is given or overwriting is declined. Otherwise it runs
-		/// the progress dialog and closes with OK.
+		/// the progress dialog and closes with its result, returning true only for OK.
 		/// </summary>
 		private bool DoExport() {
 			
@@ -499,10 +499,9 @@ namespace peltevo.SportPro2 {
 					
 					form.Compression = this.checkBoxCompression.Checked;
 					form.SelectColour = this.SelectColour;
-					form.ShowDialog(this);
-
 					// Set whatever the progress dialog returned.
-					DialogResult = DialogResult.OK;
+					DialogResult = form.ShowDialog(this);
+					bRes = (DialogResult == DialogResult.OK);
 					Close();
 				}
 			}
