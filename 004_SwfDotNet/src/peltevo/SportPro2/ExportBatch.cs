@@ -123,6 +123,7 @@ namespace peltevo.SportPro2
 			else if (buttonOK.Text == "&Stop")
 			{
 				backgroundWorker1.CancelAsync();
+				buttonOK.Enabled = false;
 				// The caption flips back immediately, but the worker may still be finishing the
 				// current file. The form closes in RunWorkerCompleted when the worker ends.
 				buttonOK.Text ="&Start";
@@ -623,6 +624,7 @@ namespace peltevo.SportPro2
 		{
 			// Runs when the worker ends, whether it finished or was cancelled, so the dialog
 			// closes in both cases.
+			if (e.Error != null) System.Windows.Forms.MessageBox.Show(this, e.Error.Message);
 			this.Close();
 		}
 
