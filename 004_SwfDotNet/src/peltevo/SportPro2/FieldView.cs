@@ -1398,12 +1398,12 @@ namespace peltevo.SportPro2
         }
 
         /// <summary>
-        /// Every time the view gets focus, the editing menus are re-enabled, even if a play session
-        /// was left running.
+        /// Every time the view gets focus, the editing menus are re-enabled, unless a play session
+        /// is still in place.
         /// </summary>
         private void FieldView_Enter(object sender, System.EventArgs e)
         {
-            this.SetMenuWhenPlaying(true);
+            this.SetMenuWhenPlaying(!(oFieldLogic is FieldLogicPlay));
         }
 
         private void fieldArea_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
@@ -1764,7 +1764,10 @@ namespace peltevo.SportPro2
                     }
                     else
                     {
-                        this.Document.Save(SportDoc.enSaveType.Save);
+                        if (!this.Document.Save(SportDoc.enSaveType.Save))
+                        {
+                            e.Cancel = true;
+                        }
                     }
                 }
                 else if (oRes == DialogResult.Cancel)
