@@ -230,6 +230,14 @@ namespace peltevo.SportPro2.Tests
 				oProgram.Menu("File", "Close");
 				Assert.Same(oView, oProgram.View);
 
+				// a save that fails keeps the drill open and changed
+				oProgram.Drill.FilePath = Path.Combine(Sport.TempFile(""), "drill.spro");
+				oProgram.Drill.IsNew = false;
+				oProgram.AnswerDialog<Form>(f => Program.ButtonOf(f, "Yes").PerformClick());
+				oProgram.Menu("File", "Close");
+				Assert.Same(oView, oProgram.View);
+				Assert.True(oProgram.Drill.IsDirty);
+
 				oProgram.AnswerDialog<Form>(f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
 				oProgram.Menu("File", "Close");
 				Assert.IsType<StartPageForm>(oProgram.Main.DockingPanel.ActiveTabbedDocument);

@@ -173,7 +173,7 @@ namespace peltevo.SportPro2 {
                     // Save the data in the current document
                     // =====================================
                     bReturn = this.Data.Save(this.FilePath);
-                    this.IsDirty = false;
+                    if (bReturn) this.IsDirty = false;
                     break;
                 case SportDoc.enSaveType.SaveAs:        // Save As Event (Ctrl + Alt + S)
                     SaveFileDialog oSaveDialog = new SaveFileDialog();
@@ -188,8 +188,10 @@ namespace peltevo.SportPro2 {
                         // Save the data into the new file
                         // ===============================
                         bReturn = this.Data.Save(oSaveDialog.FileName);
-                        this.FilePath = oSaveDialog.FileName;
-                        this.IsDirty = false;
+                        if (bReturn) {
+                            this.FilePath = oSaveDialog.FileName;
+                            this.IsDirty = false;
+                        }
                     }
                     break;
             }
