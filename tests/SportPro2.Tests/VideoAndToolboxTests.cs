@@ -48,6 +48,14 @@ namespace peltevo.SportPro2.Tests
 				oProgram.NewDrill(0);
 				string sAvi = Clip(".avi"), sMpg = Clip(".mpg"), sGone = Clip(".avi");
 				ListView oList = VideoList(oProgram, sAvi, sMpg, sGone);
+				// two neighbours move down together, and up again
+				oList.Items[0].Selected = true;
+				oList.Items[1].Selected = true;
+				Assert.True(Program.Press(oProgram.Main.VideoLibrary, "Move Down"));
+				Assert.Equal(new[] { sGone, sAvi, sMpg }, oProgram.Drill.Data.VideoLibrary.Cast<FieldData.VideoItem>().Select(v => v.Filename));
+				oList.Items[1].Selected = true;
+				oList.Items[2].Selected = true;
+				Assert.True(Program.Press(oProgram.Main.VideoLibrary, "Move Up"));
 				oList.Items[1].Selected = true;
 				Assert.True(Program.Press(oProgram.Main.VideoLibrary, "Move Up"));
 				oList.Items[1].Selected = true;

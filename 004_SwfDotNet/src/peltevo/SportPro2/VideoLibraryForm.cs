@@ -225,7 +225,8 @@ namespace peltevo.SportPro2
         {
             if (listViewVideo.SelectedItems.Count > 0) {
                 int iIndex;
-                foreach (ListViewItem item in listViewVideo.SelectedItems) {
+                for (int i = listViewVideo.SelectedItems.Count - 1; i >= 0; i--) {
+                    ListViewItem item = listViewVideo.SelectedItems[i];
                     iIndex = oDocument.Data.VideoLibrary.IndexOf((int) item.Tag);
                     // The last entry stays in place; for example, with 5 videos, index 4 is not
                     // moved because Insert(5) would step past the end.
