@@ -23,6 +23,12 @@ namespace DirectShowLib
 		AbsolutePositioning = 1,
 	}
 
+	public enum OABool
+	{
+		False = 0,
+		True = -1,
+	}
+
 	public enum FilterState
 	{
 		Stopped,
@@ -77,6 +83,7 @@ namespace DirectShowLib
 	public interface IVideoWindow
 	{
 		int put_Owner(IntPtr owner);
+		int put_Visible(OABool visible);
 		int put_WindowStyle(WindowStyle style);
 		int SetWindowPosition(int left, int top, int width, int height);
 	}
@@ -152,6 +159,11 @@ namespace DirectShowLib
 		}
 
 		public int put_Owner(IntPtr owner)
+		{
+			return 0;
+		}
+
+		public int put_Visible(OABool visible)
 		{
 			return 0;
 		}

@@ -390,6 +390,27 @@ namespace peltevo.SportPro2
 
         private void VideoView_Closing(object sender, TD.SandDock.DockControlClosingEventArgs e)
         {
+            // Stop the graph, detach its video window from the pane and release it.
+            if (mediaControl != null)
+                mediaControl.Stop();
+            if (videoWindow != null)
+            {
+                videoWindow.put_Visible(OABool.False);
+                videoWindow.put_Owner(IntPtr.Zero);
+            }
+            mediaControl = null;
+            mediaEventEx = null;
+            videoWindow = null;
+            basicAudio = null;
+            basicVideo = null;
+            mediaSeeking = null;
+            mediaPosition = null;
+            if (graphBuilder != null && Marshal.IsComObject(graphBuilder))
+            {
+                Marshal.ReleaseComObject(graphBuilder);
+                graphBuilder = null;
+            }
+
             // Closing the pane also closes the linked video document.
             if (Document != null)
             {
