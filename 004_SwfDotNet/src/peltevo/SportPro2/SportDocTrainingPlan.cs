@@ -112,7 +112,7 @@ namespace peltevo.SportPro2
       {
         case enSaveType.Save:
           bSuccess = oPlanData.Save(this.FilePath);
-          this.IsDirty = false;
+          if (bSuccess) this.IsDirty = false;
           break;
         case enSaveType.SaveAs:
           SaveFileDialog oSave = new SaveFileDialog();
@@ -128,8 +128,11 @@ namespace peltevo.SportPro2
           if (iRes == DialogResult.OK)
           {
             bSuccess = oPlanData.Save(oSave.FileName);
-            this.FilePath = oSave.FileName;
-            IsDirty = false;
+            if (bSuccess)
+            {
+              this.FilePath = oSave.FileName;
+              IsDirty = false;
+            }
           }
 
 

@@ -266,7 +266,10 @@ namespace peltevo.SportPro2
                     }
                     else
                     {
-                        Document.Save(SportDoc.enSaveType.Save);
+                        if (!Document.Save(SportDoc.enSaveType.Save))
+                        {
+                            e.Cancel = true;
+                        }
                     }
                 }
                 else if (result == DialogResult.Cancel)
