@@ -164,15 +164,6 @@ namespace peltevo.SportPro2
             return sRet;
         }
 
-        private string UpdateDataUnreadable(Exception ex, bool bQuiet)
-        {
-            System.Diagnostics.Trace.WriteLine(ex.ToString());
-            if (bQuiet)
-                return "Could not read update information.";
-            System.Windows.Forms.MessageBox.Show(this, "The update information could not be read. Please try again later.", SportCtrl.Info.Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-            return "";
-        }
-
         public override void ShowHelp()
         {
             // The help file name is relative, so it is resolved against the current directory at

@@ -1552,7 +1552,28 @@ namespace peltevo.SportPro2
                     sRet = "Could not contact server.";
                 }
             }
+            catch (FormatException exp)
+            {
+                sRet = UpdateDataUnreadable(exp, bQuiet);
+            }
+            catch (ArgumentException exp)
+            {
+                sRet = UpdateDataUnreadable(exp, bQuiet);
+            }
+            catch (OverflowException exp)
+            {
+                sRet = UpdateDataUnreadable(exp, bQuiet);
+            }
             return sRet;
+        }
+
+        protected string UpdateDataUnreadable(Exception exp, bool bQuiet)
+        {
+            Trace.WriteLine(exp.ToString());
+            if (bQuiet)
+                return "Could not read update information.";
+            MessageBox.Show(this, "The update information could not be read. Please try again later.", this.SportCtrl.Info.Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return "";
         }
 
         public virtual void ShowHelp()
