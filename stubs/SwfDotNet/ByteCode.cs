@@ -1,5 +1,5 @@
 // Stand-in for the SwfDotNet action base that the action classes of the fragment in
-// 004_SwfDotNet/src/SwfDotNet build on: the action codes and the ACTIONRECORD writing. Written
+// src/SwfDotNet build on: the action codes and the ACTIONRECORD writing. Written
 // from the SWF file format, with the codes the fragment uses.
 namespace SwfDotNet.IO.ByteCode.Actions
 {

@@ -1,4 +1,4 @@
-// Stand-in for the parts of the SwfDotNet library that the fragment in 004_SwfDotNet/src/SwfDotNet
+// Stand-in for the parts of the SwfDotNet library that the fragment in src/SwfDotNet
 // and the animation export use and that did not arrive: the bit-level reader and writer, the tag
 // record header and the file writer. Written from the SWF file format, with only what is used.
 using System;

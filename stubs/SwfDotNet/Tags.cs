@@ -1,4 +1,4 @@
-// Stand-in for the SwfDotNet tag classes that the fragment in 004_SwfDotNet/src/SwfDotNet builds on
+// Stand-in for the SwfDotNet tag classes that the fragment in src/SwfDotNet builds on
 // (the tag base, the tag codes, the DefineText base) and for the tags the animation export writes
 // besides the fragment's: End, the lossless bitmaps, a bitmap-filled rectangle shape and
 // PlaceObject2. Written from the SWF file format, with only what is used.

@@ -1,4 +1,4 @@
-// Stand-in for the SwfDotNet record types that the fragment in 004_SwfDotNet/src/SwfDotNet and the
+// Stand-in for the SwfDotNet record types that the fragment in src/SwfDotNet and the
 // animation export use: colours, pixels, kerning and sound records, the asset entries, the
 // rectangle and matrix records and the text records. Written from the SWF file format.
 using System;
