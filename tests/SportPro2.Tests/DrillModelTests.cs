@@ -48,6 +48,15 @@ namespace peltevo.SportPro2.Tests
 			Assert.Equal("Pass and cut", oBack.FieldHeader.Comments);
 			Assert.Equal(enFieldRotation.Vertical, oBack.FieldHeader.PrintRotation);
 			Assert.Equal(2, oBack.FieldHeader.VertPos);
+
+			// an item of a kind the program does not know is left out, the rest opens
+			string sFile = Sport.TempFile(".spro");
+			Assert.True(oDrill.Data.Save(sFile));
+			File.WriteAllText(sFile, File.ReadAllText(sFile).Replace("<ItemType>4</ItemType>", "<ItemType>6</ItemType>"));
+			oBack = new FieldData();
+			Assert.True(oBack.Open(sFile, oDrill.Ctrl, 1f));
+			Assert.Equal(oDrill.Data.Items.Count - 1, oBack.Items.Count);
+			Assert.Equal(-1, oBack.Items.IndexOf(oDrill.Cone.ItemId));
 		}
 
 		[Fact]

@@ -118,6 +118,7 @@ namespace peltevo.SportPro2.Tests
 		public void HtmlExportWritesThePageAndCopiesThePictures()
 		{
 			PlanData oPlan = TwoSections();
+			((PlanData.Drill)((PlanData.Section)oPlan.Sections[0]).Drills[0]).Comments = "<b>fast</b> & hard";
 			DrillPictures(oPlan);
 			string sFolder = Sport.TempFile("");
 			Directory.CreateDirectory(sFolder);
@@ -126,6 +127,9 @@ namespace peltevo.SportPro2.Tests
 			string sHtml = File.ReadAllText(Path.Combine(sFolder, "plan.html"));
 			Assert.Contains("<h1>Week 1</h1>", sHtml);
 			Assert.Contains("<h2>Section 1</h2>", sHtml);
+			// markup in the plan's text shows as text
+			Assert.Contains("&lt;b&gt;fast&lt;/b&gt; &amp; hard", sHtml);
+			Assert.DoesNotContain("<b>", sHtml);
 			Assert.Contains("<img src='images/1_0.png'", sHtml);
 			Assert.Equal(4, Directory.GetFiles(Path.Combine(sFolder, "images"), "*.png").Length);
 		}

@@ -106,6 +106,23 @@ namespace peltevo.SportPro2.Tests
 		}
 
 		[Fact]
+		public void ZoomKeysStepUpToTheLargestZoomAndBackDown()
+		{
+			using (Program oProgram = new Program())
+			{
+				oProgram.NewDrill(0);
+				MethodInfo oKeyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic);
+				for (int i = 0; i < 14; i++)
+				{
+					oKeyUp.Invoke(oProgram.View, new object[] { new KeyEventArgs(Keys.Control | Keys.Oemplus) });
+				}
+				Assert.Equal(16f, oProgram.View.Field.Scale);
+				oKeyUp.Invoke(oProgram.View, new object[] { new KeyEventArgs(Keys.Control | Keys.OemMinus) });
+				Assert.Equal(12f, oProgram.View.Field.Scale);
+			}
+		}
+
+		[Fact]
 		public void LayersHideAndOrderTheirItemsAndAreSavedWithTheDrill()
 		{
 			using (Program oProgram = new Program())
@@ -128,6 +145,22 @@ namespace peltevo.SportPro2.Tests
 				// the lower layer's items go under
 				Assert.True(Program.Press(oLayers, "Move Layer Down"));
 				Assert.True(Shows(oProgram.Field(), Offence, pointShared));
+
+				// on a field that lets a pass rebound, the rebound's point lies on the pass's layer
+				oProgram.View.Field.CanExtendHitLine = true;
+				PointF pointFrom = new PointF(700, 100), pointTo = new PointF(700, 450);
+				oProgram.Drop("Offence 3", pointFrom);
+				oProgram.Drop("Ball", pointFrom);
+				oProgram.Drop("Offence 4", pointTo);
+				oProgram.Menu("Mode", "Draw", "Draw Line");
+				oProgram.AnswerMenu(null, "Pass");
+				oProgram.Drag(pointFrom, pointTo);
+				oProgram.Menu("Mode", "Move");
+				oProgram.AnswerMenu(null, "Line To Rebound");
+				oProgram.Click(pointTo, MouseButtons.Right);
+				FieldData.ItemLine oPass = oProgram.Drill.Data.Items.Cast<FieldData.Item>().OfType<FieldData.ItemLine>().Single(l => l.LineType.BaseType == enBaseLineType.Hit);
+				Assert.Equal(enLineMode.Rebound, oPass.LineMode);
+				Assert.Equal(oDefence.ItemPoint.LayerId, oPass.CurvePoint.LayerId);
 
 				// a hidden layer is not drawn
 				oList.Items.Cast<ListViewItem>().Single(i => i.Text == "Layer 2").Checked = false;

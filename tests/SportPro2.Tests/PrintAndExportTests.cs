@@ -70,9 +70,12 @@ namespace peltevo.SportPro2.Tests
 				Assert.True(double.Parse(oBox.Groups[2].Value) > double.Parse(oBox.Groups[1].Value), "a portrait page");
 
 				string sHtml = Path.Combine(sFolder, "drill.html");
+				oProgram.Drill.Data.FieldHeader.Comments += " <b>fast</b>";
 				oProgram.AnswerFileDialog(sHtml);
 				oProgram.Menu("File", "Export", "HTML");
 				Assert.Contains("<img src='images/Untitled.png'", File.ReadAllText(sHtml));
+				// markup in the comments shows as text
+				Assert.Contains("then shoot &lt;b&gt;fast&lt;/b&gt;", File.ReadAllText(sHtml));
 				Assert.Equal(oProgram.View.Field.FieldSize, Picture(Path.Combine(Path.Combine(sFolder, "images"), "Untitled.png")).Size);
 			}
 		}

@@ -617,9 +617,9 @@ namespace peltevo.SportPro2
 					// PointList.Add ignores a point id that is already in the list, so several
 					// items sharing one point store it only once.
 					this.oPoints.Add(oItem.ItemPoint, false);
-				}
 
-				this.oItems.Add(oItem, false);
+					this.oItems.Add(oItem, false);
+				}
 			}
 
 			// load the associations

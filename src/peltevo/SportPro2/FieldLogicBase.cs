@@ -586,6 +586,7 @@ namespace peltevo.SportPro2
 							enFieldItemMenu.ToCurve]).Visible = false;
 					}
 					((MenuStatus)htMenuList[enFieldItemMenu.ReceiveMode]).Visible = true;
+					((MenuStatus)htMenuList[enFieldItemMenu.ReceiveModeWait]).Visible = true;
 					((MenuStatus)htMenuList[enFieldItemMenu.ReceiveModeNoWait]).Visible = true;
 					((MenuStatus)htMenuList[enFieldItemMenu.ReceiveModeLookAHead]).Visible = true;
 					((MenuStatus)htMenuList[enFieldItemMenu.ReceiveModeNoWait]).Checked = false;
@@ -1284,7 +1285,7 @@ namespace peltevo.SportPro2
 				((FieldData.ItemLine) oItem).LineMode = enLineMode.Rebound;
 				((FieldData.ItemLine) oItem).CurvePoint =
 					new FieldData.Point(
-					iLineCurveX, iLineCurveY, 0);
+					iLineCurveX, iLineCurveY, this.ViewCtrl.CurrentLayer);
 				((FieldData.ItemLine) oItem).CurvePoint.Mode = enPointMode.Curve;
 				((FieldData.ItemLine) oItem).CurvePoint.CurrentScale =
 					Data.FieldHeader.Scale;
@@ -1489,10 +1490,10 @@ namespace peltevo.SportPro2
 
 		/// <summary>
 		/// Steps the zoom to the next or previous entry of a fixed ladder of factors. If fCurrent
-		/// is at or above the last entry (16), nothing is found and fCurrent comes back unchanged,
-		/// so zoom stops at 16. If fCurrent is below the first entry, zoom in gives 0.25 and zoom
-		/// out leaves it unchanged. Values between entries snap to a ladder entry: 1.5 zoomed in
-		/// gives 2 and zoomed out gives 1.0.
+		/// is at or above the last entry (16), zoom in leaves it unchanged, so zoom stops at 16,
+		/// and zoom out steps down (16 gives 12). If fCurrent is below the first entry, zoom in
+		/// gives 0.25 and zoom out leaves it unchanged. Values between entries snap to a ladder
+		/// entry: 1.5 zoomed in gives 2 and zoomed out gives 1.0.
 		/// </summary>
 		public static float GetZoomByList(float fCurrent, bool bZoomIn)
 		{
@@ -1539,6 +1540,11 @@ namespace peltevo.SportPro2
 						fZoom = aryZooms[i - 1];
 					}
 				}
+			}
+			else if (!bZoomIn)
+			{
+				// At or above the last entry, zoom out takes the entry below it.
+				fZoom = aryZooms[fCurrent == aryZooms[i - 1] ? i - 2 : i - 1];
 			}
 			return fZoom;
 		}

@@ -4,6 +4,7 @@ using System.Data;
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Net;
 using peltevo.SportPro2.XML;
 using Norvera.Word;
 
@@ -740,21 +741,21 @@ namespace peltevo.SportPro2
 			sBuffer += "<html>" + sEOL;
 			sBuffer += "<head>" + sEOL;
 			sBuffer += "<title>" + sEOL;
-			sBuffer += this.Title + sEOL;
+			sBuffer += WebUtility.HtmlEncode(this.Title) + sEOL;
 			sBuffer += "</title>" + sEOL;
 			sBuffer += "</head>" + sEOL;
 			sBuffer += "<body>" + sEOL;
-			sBuffer += "<h1>" + this.Title + "</h1>" + sEOL;
-			// Only CRLF line breaks become <br/>. Text is inserted as it is, with no HTML
-			// escaping. A null Description throws here.
-			sBuffer += this.Description.Replace(sEOL, "<br/>" + sEOL);
+			sBuffer += "<h1>" + WebUtility.HtmlEncode(this.Title) + "</h1>" + sEOL;
+			// Only CRLF line breaks become <br/>. Text is HTML-encoded, so markup in it shows as
+			// text. A null Description throws here.
+			sBuffer += WebUtility.HtmlEncode(this.Description).Replace(sEOL, "<br/>" + sEOL);
 
 			Section oSection;
 			foreach(object oSec in this.Sections)
 			{
 				oSection = (Section)oSec;
-				sBuffer += "<h2>" + oSection.Title + "</h2>" + sEOL;
-				sBuffer += oSection.Description.Replace(sEOL, "<br/>" + sEOL);
+				sBuffer += "<h2>" + WebUtility.HtmlEncode(oSection.Title) + "</h2>" + sEOL;
+				sBuffer += WebUtility.HtmlEncode(oSection.Description).Replace(sEOL, "<br/>" + sEOL);
 
 				// The table is opened only when there are drills, matching the close below, so
 				// sections without drills produce no empty table.
@@ -767,8 +768,8 @@ namespace peltevo.SportPro2
 				{
 					sBuffer += "<tr>" + sEOL;
 					sBuffer += "<td>" + sEOL;
-					sBuffer += "<h3>" + oDrill.FileName + "</h3>" + sEOL;
-					sBuffer += oDrill.Comments.Replace(sEOL, "<br/>" + sEOL);
+					sBuffer += "<h3>" + WebUtility.HtmlEncode(oDrill.FileName) + "</h3>" + sEOL;
+					sBuffer += WebUtility.HtmlEncode(oDrill.Comments).Replace(sEOL, "<br/>" + sEOL);
 					sBuffer += "</td>" + sEOL;
 					sBuffer += "<td algin='middle'>" + sEOL;
 					// The images folder sits next to the HTML file and is created the first time a

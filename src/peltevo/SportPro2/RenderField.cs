@@ -452,6 +452,36 @@ namespace peltevo.SportPro2
               if (oInfo.LineStyle != enLineStyle.None)
                 m_FieldDC.DrawPie(oLinePen, rFieldRect, oInfo.StartAngle, oInfo.EndAngle);
             break;
+
+            case enObjectType.RoundRectangle:
+              // As in Render: StartAngle holds the corner radius, at least 2.
+              int iRadius = (int)oInfo.StartAngle;
+              if (iRadius <= 0)
+                iRadius = 2;
+
+              GraphicsPath roundPath = CreateRoundedRectanglePath(Rectangle.Round(rFieldRect), iRadius);
+
+              m_FieldDC.FillPath(oBrush, roundPath);
+              if (oInfo.LineStyle != enLineStyle.None)
+                m_FieldDC.DrawPath(oLinePen, roundPath);
+            break;
+
+            case enObjectType.Text:
+              // As in Render: centred on its point, a non-zero angle rotates it about that point.
+              float fX, fY;
+              SizeF sTextSize = m_FieldDC.MeasureString(oInfo.Text, oInfo.TextFont);
+              fX = m_pFieldOffset.X + oInfo.BoxLeft - (sTextSize.Width / 2);
+              fY = m_pFieldOffset.Y + oInfo.BoxTop - (sTextSize.Height / 2);
+              if (oInfo.StartAngle != 0)
+              {
+                m_FieldDC.TranslateTransform(m_pFieldOffset.X + oInfo.BoxLeft, m_pFieldOffset.Y + oInfo.BoxTop);
+                m_FieldDC.RotateTransform(oInfo.StartAngle);
+                fX = 0-(sTextSize.Width / 2);
+                fY = 0-(sTextSize.Height / 2);
+              }
+              m_FieldDC.DrawString(oInfo.Text, oInfo.TextFont, oBrush, fX, fY);
+              m_FieldDC.ResetTransform();
+            break;
           }
 
           oBrush.Dispose();

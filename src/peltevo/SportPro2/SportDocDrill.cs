@@ -578,8 +578,9 @@ namespace peltevo.SportPro2 {
             sHTML += "</a>" + sNewLine;
             sHTML += "</p>" + sNewLine;
 
-            // Only "\r\n" pairs become <br/>; a lone "\n" passes through unchanged.
-            sHTML += this.Data.FieldHeader.Comments.Replace(sNewLine,"<br/>");
+            // Only "\r\n" pairs become <br/>; a lone "\n" passes through unchanged. The text is
+            // HTML-encoded, so markup in it shows as text.
+            sHTML += System.Net.WebUtility.HtmlEncode(this.Data.FieldHeader.Comments).Replace(sNewLine,"<br/>");
 
             sHTML += "</body>" + sNewLine;
             sHTML += "</html>" + sNewLine;
